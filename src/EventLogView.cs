@@ -380,6 +380,7 @@ namespace RdClient
             if (disposing && (this.components != null))
             {
                 this.components.Dispose();
+                this.eventLog.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -19,7 +19,7 @@ using RdClient.RdTreeView;
 using RdClient.Properties;
 using AxMSTSCLib;
 using MSTSCLib;
-using PiSoLib.Windows;
+using CymeNixLib.Windows;
 using WeifenLuo.WinFormsUI.Docking;
 using Networking;
 

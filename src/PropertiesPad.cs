@@ -109,7 +109,7 @@ namespace RdClient
                         this.listView.Items[1].SubItems[1].Text = d.Type.ToString();
                         this.listView.Items[3].SubItems[1].Text = d.Host.Port.ToString(CultureInfo.InvariantCulture);
                     }
-                    if (node.Desktop.Default == DefaultType.HyperV)
+                    if (node.Desktop.DefaultDesktop == DefaultType.HyperV)
                     {
                         this.listView.Items[2].SubItems[1].Text = node.Desktop.Hostname + " " + Strings.txtHostOnHyperVHost + " " + node.Desktop.HyperV.Host.Name;
                     }

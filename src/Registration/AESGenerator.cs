@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
-using PiSoLib.Security;
+using CymeNixLib.Security;
 
 namespace RdClient.Registration
 {

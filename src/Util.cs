@@ -1,0 +1,13 @@
+namespace RdClient
+{
+    /// <summary>
+    /// Shared constants
+    /// </summary>
+    internal static class Util
+    {
+        internal static class String
+        {
+            internal const string EmptyString = "";
+        }
+    }
+}

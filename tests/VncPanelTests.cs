@@ -1,0 +1,158 @@
+using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Authentication;
+using System.Threading;
+using System.Windows.Forms;
+using VncClient;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// A real VNC server on 127.0.0.1: Xvfb on a free display with a #336699 root window, shown by
+    /// x11vnc with a password file; keyboard events go to its log. Needs the Debian packages xvfb,
+    /// x11vnc and x11-xserver-utils.
+    /// </summary>
+    public sealed class VncServer : IDisposable
+    {
+        public const string Password = "secret12";
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "vnc-" + Guid.NewGuid().ToString("N"));
+        public readonly int Port = FreePort();
+        private readonly Process xvfb;
+        private readonly Process x11vnc;
+
+        public VncServer()
+        {
+            Directory.CreateDirectory(this.Folder);
+            this.xvfb = Start("Xvfb", "-displayfd 1 -noreset -screen 0 320x200x24 -nolisten tcp");
+            string display = ":" + this.xvfb.StandardOutput.ReadLine();
+            Start("xsetroot", "-display " + display + " -solid #336699").WaitForExit();
+            string passwd = Path.Combine(this.Folder, "passwd");
+            Start("x11vnc", "-storepasswd " + Password + " " + passwd).WaitForExit();
+            this.x11vnc = Start("x11vnc", $"-display {display} -rfbauth {passwd} -localhost -rfbport {this.Port} -forever -shared -debug_keyboard -o {this.Log}");
+            string line;
+            while ((line = this.x11vnc.StandardOutput.ReadLine()) != null && !line.StartsWith("PORT="))
+            {
+            }
+        }
+
+        public string Log => Path.Combine(this.Folder, "x11vnc.log");
+
+        public static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary>Runs the message loop until the condition holds or ten seconds pass.</summary>
+        public static bool Pump(Func<bool> condition)
+        {
+            for (int i = 0; i < 500 && !condition(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+
+            return condition();
+        }
+
+        public void Dispose()
+        {
+            foreach (Process process in new[] { this.x11vnc, this.xvfb })
+            {
+                process.Kill();
+                process.WaitForExit();
+            }
+
+            Directory.Delete(this.Folder, true);
+        }
+
+        private static Process Start(string file, string arguments)
+        {
+            return Process.Start(new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardOutput = true });
+        }
+    }
+
+    public class VncPanelTests : IClassFixture<VncServer>
+    {
+        private readonly VncServer server;
+
+        public VncPanelTests(VncServer server)
+        {
+            this.server = server;
+        }
+
+        [Fact]
+        public void ConnectShowsTheServerScreen()
+        {
+            using (Form form = new Form())
+            {
+                VncPanel panel = new VncPanel { Dock = DockStyle.Fill };
+                form.Controls.Add(panel);
+                form.Show();
+                bool connected = false, lost = false;
+                panel.ConnectComplete += (s, e) => connected = true;
+                panel.ConnectionLost += (s, e) => lost = true;
+                panel.Connect("127.0.0.1", "user", VncServer.Password, this.server.Port);
+                Assert.True(VncServer.Pump(() => connected && panel.Desktop.GetPixel(10, 10).ToArgb() == Color.FromArgb(0x33, 0x66, 0x99).ToArgb()));
+                Assert.Equal(320, panel.VncData.Width);
+                Assert.Equal(200, panel.VncData.Height);
+                Assert.Equal(32, panel.VncData.bpp);
+                Assert.Equal(new Size(320, 200), panel.Desktop.Size);
+                Assert.False(lost);
+                panel.Disconnect();
+                Assert.True(VncServer.Pump(() => lost));
+            }
+        }
+
+        [Fact]
+        public void KeyReachesTheServer()
+        {
+            using (Form form = new Form())
+            {
+                KeyPanel panel = new KeyPanel();
+                form.Controls.Add(panel);
+                form.Show();
+                panel.Connect("127.0.0.1", "user", VncServer.Password, this.server.Port);
+                panel.Type(Keys.Q);
+                Assert.True(VncServer.Pump(() => File.ReadAllText(this.server.Log).Contains("keyboard(up, 0x71 \"q\")")));
+                panel.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void WrongPasswordIsAnAuthenticationError()
+        {
+            using (VncPanel panel = new VncPanel())
+            {
+                Assert.Throws<AuthenticationException>(() => panel.Connect("127.0.0.1", "user", "wrong123", this.server.Port));
+            }
+        }
+
+        [Fact]
+        public void ClosedPortIsAConnectionError()
+        {
+            using (VncPanel panel = new VncPanel())
+            {
+                Assert.Throws<SocketException>(() => panel.Connect("127.0.0.1", "user", VncServer.Password, VncServer.FreePort()));
+            }
+        }
+
+        /// <summary>Presses and releases a key the way the panel gets it from WinForms.</summary>
+        private sealed class KeyPanel : VncPanel
+        {
+            public void Type(Keys key)
+            {
+                this.OnKeyDown(new KeyEventArgs(key));
+                this.OnKeyUp(new KeyEventArgs(key));
+            }
+        }
+    }
+}
