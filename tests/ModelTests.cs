@@ -40,6 +40,7 @@ namespace Tests
         [Fact]
         public void ConnectionPadAddsIntoFoldersByKeyInsertsAndFinds()
         {
+            StartTests.Logging();
             using (ConnectionPad pad = new ConnectionPad())
             {
                 pad.AddNode(new RemoteDesktop("one", DefaultType.RDP) { MACAddresses = new MACAddress[0] }, "Lab");

@@ -21,12 +21,20 @@ namespace Tests
             {
                 typeof(MainForm).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             }
-            Log.Protocol = Strings.ProductName;
-            Log.Source = Strings.ProductName;
+            Logging();
             MainForm form = new MainForm(new string[0], new Splash(false));
             form.Show();
             Application.DoEvents();
             return form;
+        }
+
+        /// <summary>
+        /// Sets up the event log as Program.Main does.
+        /// </summary>
+        internal static void Logging()
+        {
+            Log.Protocol = Strings.ProductName;
+            Log.Source = Strings.ProductName;
         }
 
         internal static T Field<T>(object owner, string name)

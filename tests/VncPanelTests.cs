@@ -7,7 +7,12 @@ using System.Net.Sockets;
 using System.Security.Authentication;
 using System.Threading;
 using System.Windows.Forms;
+using RdClient;
+using RdClient.Networking;
+using RdClient.Properties;
+using RdClient.RdTreeView;
 using VncClient;
+using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
 
 namespace Tests
@@ -90,25 +95,38 @@ namespace Tests
         }
 
         [Fact]
-        public void ConnectShowsTheServerScreen()
+        public void PadConnectsShowsTheScreenSendsCtrlAltDelAndDisconnects()
         {
-            using (Form form = new Form())
+            using (MainForm form = StartTests.Open())
             {
-                VncPanel panel = new VncPanel { Dock = DockStyle.Fill };
-                form.Controls.Add(panel);
-                form.Show();
-                bool connected = false, lost = false;
-                panel.ConnectComplete += (s, e) => connected = true;
-                panel.ConnectionLost += (s, e) => lost = true;
-                panel.Connect("127.0.0.1", "user", VncServer.Password, this.server.Port);
-                Assert.True(VncServer.Pump(() => connected && panel.Desktop.GetPixel(10, 10).ToArgb() == Color.FromArgb(0x33, 0x66, 0x99).ToArgb()));
-                Assert.Equal(320, panel.VncData.Width);
-                Assert.Equal(200, panel.VncData.Height);
-                Assert.Equal(32, panel.VncData.bpp);
-                Assert.Equal(new Size(320, 200), panel.Desktop.Size);
-                Assert.False(lost);
-                panel.Disconnect();
-                Assert.True(VncServer.Pump(() => lost));
+                // Built as MainForm.ConnectionConnect does behind its licence check.
+                RemoteDesktop desktop = new RemoteDesktop("vnc", DefaultType.VNC) { Hostname = "127.0.0.1", MACAddresses = new MACAddress[0] };
+                desktop.VNC.Host.Port = this.server.Port;
+                desktop.VNC.Credential = new Credential("user", Talnevik.Password.Encrypt(VncServer.Password), string.Empty);
+                RdNode node = new RdNode(desktop);
+                form.ConnectionPad.RdView.RootNode.Nodes.Add(node);
+                VncDesktopPad pad = new VncDesktopPad(node);
+                node.DesktopPad = pad;
+                node.DesktopPad.TabText = node.Text;
+                node.DesktopPad.Show(StartTests.Find<DockPanel>(form, "dockPanel"));
+                node.DesktopPad.ConnectionStateUpdate += form.OnConnectionStateUpdate;
+                node.DesktopPad.StatusUpdate += (StatusUpdateHandler)Delegate.CreateDelegate(typeof(StatusUpdateHandler), form, "OnStatusUpdate");
+                node.DesktopPad.Connect();
+
+                VncPanel panel = StartTests.Field<VncPanel>(pad, "vncclient");
+                Assert.True(VncServer.Pump(() => node.ConnectionState == ConnectionState.Connected && panel.Desktop.GetPixel(10, 10).ToArgb() == Color.FromArgb(0x33, 0x66, 0x99).ToArgb()));
+                Assert.Equal(new[] { 320, 200, 32 }, new[] { node.DesktopWidth, node.DesktopHeight, node.ColorDepth });
+
+                node.DesktopPad.SendCtrlAltDel();
+                Assert.True(VncServer.Pump(() => File.ReadAllText(this.server.Log).Contains("0xffff")));
+                node.DesktopPad.TakeScreenshot();
+                ToolStripStatusLabel status = StartTests.Field<ToolStripStatusLabel>(form, "statusMessage");
+                Assert.Equal(string.Format(Strings.txtScreenshotSavedMsg, "vnc"), status.Text);
+
+                node.DesktopPad.Disconnect();
+                Assert.True(VncServer.Pump(() => node.ConnectionState == ConnectionState.Disconnected));
+                Assert.True(pad.IsDisposed);
+                Assert.Equal(string.Format(Strings.DisconnectedMsg, "vnc", MainForm.UpdateDiscReason(1)), status.Text);
             }
         }
 

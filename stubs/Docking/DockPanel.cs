@@ -177,7 +177,7 @@ namespace WeifenLuo.WinFormsUI.Docking
             {
                 activeAutoHide = null;
             }
-            foreach (DockContent c in contents)
+            foreach (DockContent c in contents.ToArray())
             {
                 DockState s = c.DockHandler.DockState;
                 bool shown = !c.DockHandler.IsHidden;
