@@ -320,7 +320,7 @@ namespace RdClient
 						if (HyperVSelectCredentialList.Checked)
 							credential = new Credential(HyperVCredentialList.Text);
 						else
-							credential = new Credential(this.HyperVUsername.Text, this.HyperVPassword.Text, this.HyperVDomain.Text);
+							credential = new Credential(this.HyperVUsername.Text, Talnevik.Password.Encrypt(this.HyperVPassword.Text), this.HyperVDomain.Text);
 						List<string> vmlist = HostManager.GetVMList(this.HyperVHostname.Text, credential.GetCredential());
 						this.HostName.Items.Clear();
 						foreach (string text in vmlist)
@@ -508,7 +508,7 @@ namespace RdClient
 		private void MACAddresses_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			// SelectedItem is null after a removal, so the text box is cleared.
-			this.MACAddressText.Text = (string)this.MACAddresses.SelectedItem;
+			this.MACAddressText.Text = (string)this.MACAddresses.SelectedItem ?? string.Empty;
 			this.MACAddressRemove.Enabled = (this.MACAddressUpdate.Enabled = true);
 		}
 

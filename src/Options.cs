@@ -77,7 +77,7 @@ namespace RdClient
         {
             foreach (Credential entry in Setup.CredentialList)
             {
-                this.credentialList.Add(entry);
+                this.credentialList.Add((Credential)entry.Clone());
                 this.CredentialListCombo.Items.Add(entry.Name);
             }
 
@@ -91,6 +91,8 @@ namespace RdClient
         {
             // Index is shared with credentialList. Each assignment fires OnDataChanged through
             // TextChanged.
+            if (CredentialListCombo.SelectedIndex < 0)
+                return;
             CLName.Text = this.credentialList[CredentialListCombo.SelectedIndex].Name;
             CLUsername.Text = this.credentialList[CredentialListCombo.SelectedIndex].UserName;
             CLDomain.Text = this.credentialList[CredentialListCombo.SelectedIndex].Domain;

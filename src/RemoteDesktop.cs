@@ -52,6 +52,7 @@ namespace RdClient
             {
                 description = description == null ? null : (string)description.Clone(),
                 hostname = hostname == null ? null : (string)hostname.Clone(),
+                suppressStatusCheck = suppressStatusCheck,
                 rdp = (DesktopType)rdp.Clone(),
                 hyperv = (DesktopType)hyperv.Clone(),
                 vnc = (DesktopType)vnc.Clone(),

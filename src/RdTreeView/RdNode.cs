@@ -20,6 +20,7 @@ namespace RdClient.RdTreeView
         private RdNodeCollection nodes;
         private HostManager hostManager;
         private ConnectionState connectionState = ConnectionState.Disconnected;
+        private int index;
 
         internal RdNode(NodeType type, bool expanded)
         {
@@ -69,6 +70,21 @@ namespace RdClient.RdTreeView
         internal new RdNode Parent
         {
             get { return (RdNode)base.Parent; }
+        }
+
+        /// <summary>
+        /// The place among the siblings; a removed node keeps the place it had, as the moving and
+        /// dragging code expects (Mono's TreeNode would give 0).
+        /// </summary>
+        internal new int Index
+        {
+            get { return base.Parent != null ? base.Index : this.index; }
+        }
+
+        internal new void Remove()
+        {
+            this.index = base.Index;
+            base.Remove();
         }
 
         internal ConnectionState ConnectionState

@@ -50,12 +50,12 @@ namespace RdClient.RdTreeView
 
         public void Remove(RdNode node)
         {
-            this.nodes.Remove(node);
+            node.Remove();
         }
 
         public void RemoveAt(int index)
         {
-            this.nodes.RemoveAt(index);
+            this[index].Remove();
         }
 
         public void Clear()
