@@ -71,10 +71,12 @@ namespace RdClient
         internal EventLogView()
         {
             InitializeComponent();
+            // With its window made here, InvokeRequired knows the UI thread before the pad shows.
+            this.CreateHandle();
 
-            // Create an instance of a ListView column sorter and assign it to the ListView control.
+            // The sorter goes to the ListView at the first column click; until then the list keeps
+            // the log's order.
             this.lvwColumnSorter = new ListViewColumnSorter();
-            this.lstEventLog.ListViewItemSorter = this.lvwColumnSorter;
 
             // Source is already set by InitializeComponent, so the check in FillList passes here.
             // Setting Source or ProtocolName later does not reload the list.
@@ -125,6 +127,15 @@ namespace RdClient
         /// </summary>
         private void OnEntryWritten(object sender, EntryWrittenEventArgs e)
         {
+            if (this.IsDisposed)
+            {
+                return;
+            }
+            if (this.InvokeRequired)
+            {
+                this.BeginInvoke(new EntryWrittenEventHandler(this.OnEntryWritten), sender, e);
+                return;
+            }
             // Buffer first: clearing a non-empty filter raises TextChanged, which rebuilds the
             // view from the buffer. That rebuild must already include the new entry.
             this.itemBuffer.Add(NewItem(e.Entry));
@@ -296,6 +307,7 @@ namespace RdClient
             }
 
             // Perform the sort with these new sort options.
+            this.lstEventLog.ListViewItemSorter = this.lvwColumnSorter;
             lstEventLog.Sort();
         }
 
@@ -336,13 +348,14 @@ namespace RdClient
 
         private void OnClick(object sender, EventArgs e)
         {
-            // Copies the whole buffer, not just the filtered or selected rows. Each line is
-            // timestamp, tab, message, CRLF.
+            // Copies the whole buffer, not just the filtered or selected rows, without the
+            // entries UpdateView skips. Each line is timestamp, tab, message, CRLF.
             string buffer = string.Empty;
 
             foreach (ListViewItem item in this.itemBuffer)
             {
-                buffer += String.Format(CultureInfo.InvariantCulture, "{0}\t{1}\r\n", item.Text, item.SubItems[1].Text);
+                if (item.ImageIndex != -1)
+                    buffer += String.Format(CultureInfo.InvariantCulture, "{0}\t{1}\r\n", item.Text, item.SubItems[1].Text);
             }
 
             Clipboard.SetText(buffer);
@@ -386,8 +399,8 @@ namespace RdClient
         }
 
         /// <summary>
-        /// SynchronizingObject = this raises EntryWritten on the UI thread, so OnEntryWritten can
-        /// touch controls directly.
+        /// SynchronizingObject = this asks for EntryWritten on the UI thread; Mono ignores it, so
+        /// OnEntryWritten passes itself to the UI thread.
         /// </summary>
         private void InitializeComponent()
         {
@@ -507,7 +520,7 @@ namespace RdClient
             // 
             this.btnFilterDelete.Location = new System.Drawing.Point(188, 6);
             this.btnFilterDelete.Name = "btnFilterDelete";
-            this.btnFilterDelete.Size = new System.Drawing.Size(20, 20);
+            this.btnFilterDelete.Size = new System.Drawing.Size(22, 22);
             this.btnFilterDelete.TabIndex = 6;
             this.btnFilterDelete.Text = "X";
             this.btnFilterDelete.UseVisualStyleBackColor = true;

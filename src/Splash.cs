@@ -53,7 +53,13 @@ namespace RdClient
             set
             {
                 this.bar.Text = value;
-                this.bar.Refresh();
+
+                // The start steps keep the message loop busy: paint the screen and its lines now.
+                this.Refresh();
+                foreach (Control control in this.Controls)
+                {
+                    control.Update();
+                }
             }
         }
     }

@@ -74,9 +74,11 @@ namespace Tests
             using (UdpClient listener = new UdpClient(new IPEndPoint(IPAddress.Loopback, 47009)))
             {
                 RdNode folder = new RdNode(new Folder("Lab", true));
-                folder.Nodes.Add(Desktop("up", "127.0.0.1", mac: "00-00-00-00-00-01"));
+                RdNode up = Desktop("up", "127.0.0.1", mac: "00-00-00-00-00-01");
+                folder.Nodes.Add(up);
                 folder.Nodes.Add(Desktop("down", "no-such-host.invalid", mac: "00-00-00-00-00-02"));
                 StartTests.Field<ConnectionPad>(form, "connectionPad").RdView.RootNode.Nodes.Add(folder);
+                Assert.True(VncServer.Pump(() => up.ImageIndex == 3), "the tree shows the first ping's answer");
 
                 typeof(MainForm).GetMethod("menuHostManagerStartup_Click", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(RdNode) }, null)
                     .Invoke(form, new object[] { folder });

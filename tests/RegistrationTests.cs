@@ -14,8 +14,32 @@ using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
 using Utilities = CymeNixLib.Windows.Utilities;
 
+namespace System.Runtime.CompilerServices
+{
+    [AttributeUsage(AttributeTargets.Method)]
+    internal sealed class ModuleInitializerAttribute : Attribute
+    {
+    }
+}
+
 namespace Tests
 {
+    internal static class RegistryStore
+    {
+        /// <summary>
+        /// Mono keeps HKLM and HKCR under MONO_REGISTRY_PATH, read at their first use: a temp
+        /// folder set before any test runs keeps the machine's store untouched.
+        /// </summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void Isolate()
+        {
+            if (Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH") == null)
+            {
+                Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "RdClientRegistry-" + Guid.NewGuid()));
+            }
+        }
+    }
+
     /// <summary>
     /// Registration, start-up checks and command-line options. All start behind the licence
     /// check: no key here gives days.
@@ -23,18 +47,6 @@ namespace Tests
     public class RegistrationTests
     {
         private const string RunOnce = @"SOFTWARE\Microsoft\Windows\CurrentVersion\RunOnce";
-
-        /// <summary>
-        /// Mono keeps HKLM under MONO_REGISTRY_PATH, read at its first use: a temp folder keeps the
-        /// machine's store untouched.
-        /// </summary>
-        static RegistrationTests()
-        {
-            if (Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH") == null)
-            {
-                Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "RdClientRegistry-" + Guid.NewGuid()));
-            }
-        }
 
         private static object StoredKey()
         {

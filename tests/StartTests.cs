@@ -67,7 +67,7 @@ namespace Tests
                 Assert.Equal("&File", menu.Items[0].Text);
 
                 ListView events = Find<ListView>(pads[2], "lstEventLog");
-                Assert.Contains(events.Items.Cast<ListViewItem>(), i => i.SubItems[1].Text == Strings.logAppStarted);
+                Assert.True(VncServer.Pump(() => events.Items.Cast<ListViewItem>().Any(i => i.SubItems[1].Text == Strings.logAppStarted)));
             }
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Windows.Forms;
 using global::Networking;
 
@@ -21,6 +22,7 @@ namespace RdClient.RdTreeView
         private HostManager hostManager;
         private ConnectionState connectionState = ConnectionState.Disconnected;
         private int index;
+        private bool online;
 
         internal RdNode(NodeType type, bool expanded)
         {
@@ -43,7 +45,27 @@ namespace RdClient.RdTreeView
             this.Desktop = desktop;
             this.Name = this.Text = desktop.Name;
             this.ToolTipText = desktop.Description;
-            this.SetImage(desktop.SuppressStatusCheck ? ImageDisabled : ImageOffline);
+            this.ShowState();
+            if (!desktop.SuppressStatusCheck)
+            {
+                // The first answer is shown once the node is in a tree whose window exists.
+                ThreadPool.QueueUserWorkItem(state =>
+                {
+                    this.online = NetworkManager.Ping(desktop.Hostname);
+                    TreeView view = null;
+                    if (SpinWait.SpinUntil(() => (view = this.TreeView)?.IsHandleCreated == true, 10000))
+                    {
+                        try
+                        {
+                            view.BeginInvoke((Action)this.ShowState);
+                        }
+                        catch (InvalidOperationException)
+                        {
+                            // The tree's window went away meanwhile: nothing to show.
+                        }
+                    }
+                });
+            }
         }
 
         internal NodeType NodeType { get; }
@@ -93,8 +115,7 @@ namespace RdClient.RdTreeView
             set
             {
                 this.connectionState = value;
-                if (value == ConnectionState.Connected) this.SetImage(ImageConnected);
-                else if (this.NodeType == NodeType.Desktop) this.SetImage(this.Desktop.SuppressStatusCheck ? ImageDisabled : ImageOffline);
+                this.ShowState();
             }
         }
 
@@ -107,14 +128,10 @@ namespace RdClient.RdTreeView
             get
             {
                 if (this.Desktop == null) return false;
-                if (this.Desktop.SuppressStatusCheck)
-                {
-                    this.SetImage(this.connectionState == ConnectionState.Connected ? ImageConnected : ImageDisabled);
-                    return true;
-                }
-                bool online = NetworkManager.Ping(this.Desktop.Hostname);
-                this.SetImage(this.connectionState == ConnectionState.Connected ? ImageConnected : online ? ImageOnline : ImageOffline);
-                return online;
+                if (this.Desktop.SuppressStatusCheck) return true;
+                this.online = NetworkManager.Ping(this.Desktop.Hostname);
+                this.ShowState();
+                return this.online;
             }
         }
 
@@ -149,6 +166,16 @@ namespace RdClient.RdTreeView
         public void Dispose()
         {
             this.ResetHostManager();
+        }
+
+        /// <summary>
+        /// A desktop's image: connected, status check disabled, online or offline.
+        /// </summary>
+        private void ShowState()
+        {
+            if (this.NodeType != NodeType.Desktop) return;
+            this.SetImage(this.connectionState == ConnectionState.Connected ? ImageConnected
+                : this.Desktop.SuppressStatusCheck ? ImageDisabled : this.online ? ImageOnline : ImageOffline);
         }
 
         private void SetImage(int index)

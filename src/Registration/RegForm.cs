@@ -47,6 +47,7 @@ namespace RdClient.Registration
             this.AcceptButton = save;
             this.CancelButton = close;
             this.Controls.AddRange(new Control[] { info, line, this.days, label, this.key, save, close });
+            this.ActiveControl = this.key;
             this.ShowDays();
         }
 

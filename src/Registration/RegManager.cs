@@ -70,6 +70,13 @@ namespace RdClient.Registration
         /// </summary>
         internal void SaveSingleKey(SecureString key)
         {
+            // HKLM takes writes from administrators only. Mono's file store would fail later, when
+            // it writes the file, so this is checked first.
+            if (!CymeNixLib.Windows.Utilities.IsProcessElevated())
+            {
+                throw new RegException(5);
+            }
+
             try
             {
                 using (RegistryKey reg = Registry.LocalMachine.CreateSubKey(KeyPath))

@@ -193,6 +193,11 @@ namespace WeifenLuo.WinFormsUI.Docking
         protected override void OnLayout(LayoutEventArgs levent)
         {
             base.OnLayout(levent);
+            // Documents are docked here, so an MDI parent's own client area stays hidden.
+            foreach (MdiClient mdi in Parent?.Controls.OfType<MdiClient>() ?? Enumerable.Empty<MdiClient>())
+            {
+                mdi.Visible = false;
+            }
             Rectangle r = ClientRectangle;
             leftStrip.Visible = Shown(DockState.DockLeftAutoHide).Count > 0;
             rightStrip.Visible = Shown(DockState.DockRightAutoHide).Count > 0;
