@@ -74,18 +74,8 @@ namespace Networking
         /// </summary>
         internal static MACAddress[] ResolvePhysicalAddressWMI(string host, Credential credential)
         {
-            List<MACAddress> result = new List<MACAddress>();
-
-            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(Scope(host, @"\root\cimv2", credential),
-                new ObjectQuery("SELECT MACAddress FROM Win32_NetworkAdapterConfiguration WHERE IPEnabled = TRUE")))
-            {
-                foreach (ManagementObject adapter in searcher.Get())
-                {
-                    if (adapter["MACAddress"] != null) result.Add(MACAddress.Parse((string)adapter["MACAddress"]));
-                }
-            }
-
-            return result.ToArray();
+            return Query(host, @"\root\cimv2", credential, "SELECT MACAddress FROM Win32_NetworkAdapterConfiguration WHERE IPEnabled = TRUE",
+                adapter => (string)adapter["MACAddress"]);
         }
 
         /// <summary>
@@ -93,14 +83,24 @@ namespace Networking
         /// </summary>
         internal static MACAddress[] ResolvePhysicalAddressNDIS(string host, Credential credential)
         {
+            return Query(host, @"\root\WMI", credential, "SELECT * FROM MSNdis_EthernetCurrentAddress",
+                adapter => BitConverter.ToString((byte[])adapter["NdisCurrentAddress"]));
+        }
+
+        /// <summary>
+        /// Runs the query on the host and parses the address that read gives for each answer
+        /// (none where it gives null).
+        /// </summary>
+        private static MACAddress[] Query(string host, string path, Credential credential, string wql, Func<ManagementObject, string> read)
+        {
             List<MACAddress> result = new List<MACAddress>();
 
-            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(Scope(host, @"\root\WMI", credential),
-                new ObjectQuery("SELECT * FROM MSNdis_EthernetCurrentAddress")))
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(Scope(host, path, credential), new ObjectQuery(wql)))
             {
                 foreach (ManagementObject adapter in searcher.Get())
                 {
-                    result.Add(MACAddress.Parse(BitConverter.ToString((byte[])adapter["NdisCurrentAddress"])));
+                    string mac = read(adapter);
+                    if (mac != null) result.Add(MACAddress.Parse(mac));
                 }
             }
 
