@@ -308,9 +308,9 @@ namespace RdClient
 			}
 			else
 			{
-				// The VM list is fetched only while HostName has no items. An ArgumentException
-				// leaves the list empty, so the next drop-down tries again. Other exceptions are
-				// not caught here.
+				// The VM list is fetched only while HostName has no items. A failure leaves the
+				// list empty, so the next drop-down tries again; other than an ArgumentException,
+				// its message is shown.
 				if (this.HostName.Items.Count == 0 && !string.IsNullOrEmpty(this.HyperVHostname.Text))
 				{
 					try
@@ -330,6 +330,10 @@ namespace RdClient
 					}
 					catch(ArgumentException)
 					{
+					}
+					catch(Exception ex)
+					{
+						MessageBox.Show(ex.Message, Properties.Strings.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 					}
 					finally
 					{

@@ -202,6 +202,7 @@ namespace RdClient
                 // The pattern has no year, e.g. 2 March 14:05:09 becomes "02.03. 14:05:09". The
                 // filter matches against this exact text.
                 item.Text = String.Format(CultureInfo.InvariantCulture, "{0:dd.MM. HH:mm:ss}", entry.TimeGenerated);
+                item.Tag = entry.TimeGenerated;
                 item.SubItems.Add(entry.Message);
             }
 

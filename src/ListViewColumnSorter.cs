@@ -5,7 +5,8 @@ using System.Windows.Forms;
 namespace RdClient
 {
     /// <summary>
-    /// Compares two list view items by the text of one column, in the given order.
+    /// Compares two list view items by the text of one column, in the given order; the first
+    /// column by the time in the items' Tag where they hold one.
     /// </summary>
     internal sealed class ListViewColumnSorter : IComparer
     {
@@ -19,7 +20,9 @@ namespace RdClient
             ListViewItem itemY = (ListViewItem)y;
             string textX = this.SortColumn < itemX.SubItems.Count ? itemX.SubItems[this.SortColumn].Text : string.Empty;
             string textY = this.SortColumn < itemY.SubItems.Count ? itemY.SubItems[this.SortColumn].Text : string.Empty;
-            int result = string.Compare(textX, textY, StringComparison.CurrentCultureIgnoreCase);
+            int result = this.SortColumn == 0 && itemX.Tag is DateTime timeX && itemY.Tag is DateTime timeY
+                ? timeX.CompareTo(timeY)
+                : string.Compare(textX, textY, StringComparison.CurrentCultureIgnoreCase);
 
             if (this.Order == SortOrder.Descending) return -result;
             return this.Order == SortOrder.Ascending ? result : 0;

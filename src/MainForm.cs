@@ -406,6 +406,9 @@ namespace RdClient
     {
       OnChangeLanguage(this.menuStrip.Items);
       OnChangeLanguage(this.toolStrip.Items);
+      // The resource texts replace the tool tips that UpdateMenuStrips set for the selection.
+      if (this.ConnectionPad.SelectedNode != null)
+        this.UpdateMenuStrips(this.ConnectionPad.SelectedNode);
     }
 
     /// <summary>
@@ -473,10 +476,11 @@ namespace RdClient
 
     private void menuFileSave_Click(object sender, EventArgs e)
     {
-      // Without a valid file, Save As is shown first. The save below then writes to whatever
-      // configFile holds afterwards.
+      // Without a valid file, Save As is shown first; when it is cancelled, nothing is written.
       if (!cnfFileValid)
         menuFileSaveAs_Click(this, new EventArgs());
+      if (!cnfFileValid)
+        return;
 
       try
       {
@@ -537,8 +541,9 @@ namespace RdClient
         Cursor.Current = Cursors.WaitCursor;
         // Open sessions are closed first, since the loaded setup replaces the tree they belong to.
         this.CloseAllDocuments();
-        // Cleared so that a failed load shows no file name.
+        // Cleared so that a failed load shows no file name and leaves no valid file to save to.
         this.Caption = String.Empty;
+        cnfFileValid = false;
 
         if (File.Exists(this.configFile))
         {
@@ -1685,7 +1690,7 @@ namespace RdClient
       // offline and can be woken: it needs at least one MAC address for wake-on-LAN or a Hyper-V
       // host name for a state change. A desktop with a null or empty MAC list and no host name
       // stays disabled.
-      this.menuHostManagerStartup.Enabled = node.Level < 2 || (!node.Online && ((node.Desktop.MACAddresses != null && node.Desktop.MACAddresses.Length > 0) || !String.IsNullOrEmpty(node.Desktop.HyperV.Host.Name)));
+      this.menuHostManagerStartup.Enabled = node.Level < 2 || (!node.LastOnline && ((node.Desktop.MACAddresses != null && node.Desktop.MACAddresses.Length > 0) || !String.IsNullOrEmpty(node.Desktop.HyperV.Host.Name)));
       // Enabled on a group gives the all-up text, enabled on a single desktop gives no tip, and
       // disabled gives the reason text.
       this.menuHostManagerStartup.ToolTipText = this.menuHostManagerStartup.Enabled ?
@@ -1693,7 +1698,7 @@ namespace RdClient
           Strings.HostManagerAllUpMsg :
           String.Empty :
           Strings.HostManagerUpMsg;
-      this.menuHostManagerLogoff.Enabled = this.menuHostManagerReboot.Enabled = node.Level < 2 || node.Online;
+      this.menuHostManagerLogoff.Enabled = this.menuHostManagerReboot.Enabled = node.Level < 2 || node.LastOnline;
       // A group or an online desktop gets an empty tip; only an offline desktop shows the down
       // text.
       this.menuHostManagerLogoff.ToolTipText = node.Level < 2 || this.menuHostManagerLogoff.Enabled ?
@@ -1702,13 +1707,13 @@ namespace RdClient
       this.menuHostManagerReboot.ToolTipText = node.Level < 2 || this.menuHostManagerReboot.Enabled ?
           String.Empty :
           Strings.HostManagerDownMsg;
-      this.menuHostManagerHibernate.Enabled = node.Level < 2 || node.Online;
+      this.menuHostManagerHibernate.Enabled = node.Level < 2 || node.LastOnline;
       this.menuHostManagerHibernate.ToolTipText = this.menuHostManagerHibernate.Enabled ?
           node.Level == 1 ?
           Strings.HostManagerAllDownMsg :
           String.Empty :
           Strings.HostManagerDownMsg;
-      this.menuHostManagerShutdown.Enabled = node.Level < 2 || node.Online;
+      this.menuHostManagerShutdown.Enabled = node.Level < 2 || node.LastOnline;
       this.menuHostManagerShutdown.ToolTipText = this.menuHostManagerShutdown.Enabled ?
           node.Level == 1 ?
           Strings.HostManagerAllDownMsg :

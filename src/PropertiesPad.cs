@@ -35,11 +35,11 @@ namespace RdClient
                 new ListViewItem("Port",groupConnection), new ListViewItem("Resolution",groupConnection), 
                 new ListViewItem("MAC Adresses",groupConnection), new ListViewItem("User Name",groupCredential), 
                 new ListViewItem("Domain", groupCredential), new ListViewItem("Window Mode", groupSettings), 
-                new ListViewItem("Admmin Mode", groupSettings), new ListViewItem("Audio Mode", groupRedirection), 
-                new ListViewItem("Enable Windows Key", groupRedirection), new ListViewItem("Cache Bitmaps", groupRedirection), 
-                new ListViewItem("Allow Wallpaper", groupRedirection), new ListViewItem("Allow Themes", groupRedirection), 
-                new ListViewItem("Disk Drives", groupRedirection), new ListViewItem("Printers", groupGateway), 
-                new ListViewItem("Ports", groupGateway), new ListViewItem("Devices", groupGateway), 
+                new ListViewItem("Admmin Mode", groupSettings), new ListViewItem("Audio Mode", groupSettings), 
+                new ListViewItem("Enable Windows Key", groupSettings), new ListViewItem("Cache Bitmaps", groupSettings), 
+                new ListViewItem("Allow Wallpaper", groupSettings), new ListViewItem("Allow Themes", groupSettings), 
+                new ListViewItem("Disk Drives", groupRedirection), new ListViewItem("Printers", groupRedirection), 
+                new ListViewItem("Ports", groupRedirection), new ListViewItem("Devices", groupRedirection), 
                 new ListViewItem("Use Gateway", groupGateway), new ListViewItem("GW Server", groupGateway), 
                 new ListViewItem("GW User Name", groupGateway), new ListViewItem("GW Domain", groupGateway)});
             // Each item gets a second sub-item so that SubItems[1] exists for every row.

@@ -335,6 +335,10 @@ namespace RdClient
 				catch (CryptographicException)
 				{
 				}
+				catch (ArgumentException)
+				{
+					// Mono throws this where .NET throws CryptographicException.
+				}
 				if (fs != null)
 				{
 					fs.Dispose();

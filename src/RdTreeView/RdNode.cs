@@ -23,6 +23,7 @@ namespace RdClient.RdTreeView
         private ConnectionState connectionState = ConnectionState.Disconnected;
         private int index;
         private bool online;
+        private int pinging;
 
         internal RdNode(NodeType type, bool expanded)
         {
@@ -48,23 +49,7 @@ namespace RdClient.RdTreeView
             this.ShowState();
             if (!desktop.SuppressStatusCheck)
             {
-                // The first answer is shown once the node is in a tree whose window exists.
-                ThreadPool.QueueUserWorkItem(state =>
-                {
-                    this.online = NetworkManager.Ping(desktop.Hostname);
-                    TreeView view = null;
-                    if (SpinWait.SpinUntil(() => (view = this.TreeView)?.IsHandleCreated == true, 10000))
-                    {
-                        try
-                        {
-                            view.BeginInvoke((Action)this.ShowState);
-                        }
-                        catch (InvalidOperationException)
-                        {
-                            // The tree's window went away meanwhile: nothing to show.
-                        }
-                    }
-                });
+                this.PingInBackground();
             }
         }
 
@@ -136,6 +121,21 @@ namespace RdClient.RdTreeView
         }
 
         /// <summary>
+        /// The last answer of the ping, for the UI thread: it does not wait for the host but asks
+        /// it again in the background, and the image follows the new answer.
+        /// </summary>
+        internal bool LastOnline
+        {
+            get
+            {
+                if (this.Desktop == null) return false;
+                if (this.Desktop.SuppressStatusCheck) return true;
+                this.PingInBackground();
+                return this.online;
+            }
+        }
+
+        /// <summary>
         /// The Hyper-V manager of the desktop's virtual machine, made on first use; null when the
         /// desktop names no Hyper-V host.
         /// </summary>
@@ -166,6 +166,32 @@ namespace RdClient.RdTreeView
         public void Dispose()
         {
             this.ResetHostManager();
+        }
+
+        /// <summary>
+        /// Pings the host on a pool thread, one ping at a time; the answer is shown once the node
+        /// is in a tree whose window exists.
+        /// </summary>
+        private void PingInBackground()
+        {
+            if (Interlocked.Exchange(ref this.pinging, 1) == 1) return;
+            ThreadPool.QueueUserWorkItem(state =>
+            {
+                this.online = NetworkManager.Ping(this.Desktop.Hostname);
+                this.pinging = 0;
+                TreeView view = null;
+                if (SpinWait.SpinUntil(() => (view = this.TreeView)?.IsHandleCreated == true, 10000))
+                {
+                    try
+                    {
+                        view.BeginInvoke((Action)this.ShowState);
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        // The tree's window went away meanwhile: nothing to show.
+                    }
+                }
+            });
         }
 
         /// <summary>

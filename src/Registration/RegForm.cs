@@ -26,6 +26,7 @@ namespace RdClient.Registration
         internal RegForm()
         {
             LicenseInfo info = new LicenseInfo();
+            info.ProdVersion.Text = Strings.ProductName + " " + Utilities.GetVersion(typeof(RegForm), false);
             int width = info.Width;
             Line line = new Line { ForeColor = SystemColors.ControlDark };
             line.SetBounds(8, info.Bottom + 4, width - 16, 1);
@@ -58,6 +59,13 @@ namespace RdClient.Registration
 
         private void OnSaveClick(object sender, EventArgs e)
         {
+            // An empty field is refused; the stored key stays.
+            if (this.key.Text.Trim().Length == 0)
+            {
+                SystemSounds.Beep.Play();
+                return;
+            }
+
             try
             {
                 RegManager.Instance.SaveSingleKey(new SecureString(this.key.Text));

@@ -24,6 +24,7 @@ namespace VncClient
         private BinaryWriter writer;
         private int lost = 1;
         private int buttons;
+        private bool typed;
 
         public event EventHandler<VncEventArgs> ConnectComplete;
         public event EventHandler ConnectionLost;
@@ -181,6 +182,19 @@ namespace VncClient
 
         protected override void OnKeyUp(KeyEventArgs e) => this.Key(e, false);
 
+        /// <summary>A printable key without a keysym of its own (punctuation) sends its character,
+        /// whose Latin-1 code is its keysym.</summary>
+        protected override void OnKeyPress(KeyPressEventArgs e)
+        {
+            if (this.typed && e.KeyChar >= ' ' && e.KeyChar <= 0xff)
+            {
+                this.PressKeys(new uint[] { e.KeyChar }, true);
+                this.PressKeys(new uint[] { e.KeyChar }, false);
+            }
+
+            e.Handled = true;
+        }
+
         protected override void OnMouseDown(MouseEventArgs e)
         {
             this.Focus();
@@ -252,6 +266,7 @@ namespace VncClient
         private void Key(KeyEventArgs e, bool down)
         {
             uint key = KeySym(e.KeyCode, e.Shift);
+            this.typed = down && key == 0;
             if (key != 0)
             {
                 this.PressKeys(new[] { key }, down);
@@ -403,16 +418,18 @@ namespace VncClient
                 return bytes;
             }
 
-            BitmapData bits = this.Desktop.LockBits(r, data == null ? ImageLockMode.ReadOnly : ImageLockMode.WriteOnly, PixelFormat.Format32bppRgb);
+            // The whole bitmap is locked: Mono's libgdiplus writes a locked part back at (0,0).
+            BitmapData bits = this.Desktop.LockBits(new Rectangle(Point.Empty, this.Desktop.Size), ImageLockMode.ReadWrite, PixelFormat.Format32bppRgb);
+            IntPtr origin = bits.Scan0 + (r.Y * bits.Stride) + (r.X * 4);
             for (int y = 0; y < r.Height; y++)
             {
                 if (data == null)
                 {
-                    Marshal.Copy(bits.Scan0 + (y * bits.Stride), bytes, y * r.Width * 4, r.Width * 4);
+                    Marshal.Copy(origin + (y * bits.Stride), bytes, y * r.Width * 4, r.Width * 4);
                 }
                 else
                 {
-                    Marshal.Copy(bytes, y * r.Width * 4, bits.Scan0 + (y * bits.Stride), r.Width * 4);
+                    Marshal.Copy(bytes, y * r.Width * 4, origin + (y * bits.Stride), r.Width * 4);
                 }
             }
 

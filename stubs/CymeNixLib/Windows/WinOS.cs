@@ -19,7 +19,8 @@ namespace CymeNixLib.Windows
         public static PlatformID Type => Environment.OSVersion.Platform;
 
         /// <summary>
-        /// The default browser's program, from its registered open command; null when none is registered.
+        /// The default browser's program, from its registered open command; where none is registered,
+        /// xdg-open on Unix (the desktop's default browser), null elsewhere.
         /// </summary>
         public static string SystemDefaultBrowser
         {
@@ -29,7 +30,7 @@ namespace CymeNixLib.Windows
                 string command = (progId == null ? null : Command(progId)) ?? Command("http");
                 if (command == null)
                 {
-                    return null;
+                    return Type == PlatformID.Unix ? "xdg-open" : null;
                 }
 
                 command = command.Trim();
