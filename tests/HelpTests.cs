@@ -119,9 +119,18 @@ namespace Tests
                 Thread.CurrentThread.CurrentUICulture = new CultureInfo("de-DE");
                 Click(typeof(MainForm), "menuHelpHomepage_Click");
                 Assert.Equal("https://www.software-vendor.example/Software/RdClient/de", WaitForLines(browser + ".txt", 1).Single());
+
+                // With none registered, xdg-open opens the desktop's browser, here the one BROWSER names.
+                Registry.ClassesRoot.DeleteSubKeyTree("http", false);
+                File.Delete(browser + ".txt");
+                Environment.SetEnvironmentVariable("BROWSER", browser);
+                Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-US");
+                Click(typeof(MainForm), "menuHelpHomepage_Click");
+                Assert.Equal("https://www.software-vendor.example/Software/RdClient/en", WaitForLines(browser + ".txt", 1).Single());
             }
             finally
             {
+                Environment.SetEnvironmentVariable("BROWSER", null);
                 if (registered == null)
                 {
                     Registry.ClassesRoot.DeleteSubKeyTree("http", false);

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using RdClient;
 using RdClient.Properties;
@@ -49,6 +50,30 @@ namespace Tests
         public void GetVMListNamesTheHostsVMs()
         {
             Assert.Equal(new[] { "Web", "Db" }, HostManager.GetVMList("hv1", admin));
+        }
+
+        [Fact]
+        public void EditorListsTheHostsVMsAndShowsWhyItCannot()
+        {
+            using (MainForm form = StartTests.Open())
+            using (Editor editor = new Editor(form.ConnectionPad, EditMode.Add))
+            {
+                editor.Show();
+                ComboBox vms = StartTests.Field<ComboBox>(editor, "HostName");
+                Action dropDown = () => typeof(Editor).GetMethod("HostName_DropDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, new object[] { vms, EventArgs.Empty });
+                StartTests.Field<TextBox>(editor, "HyperVHostname").Text = "hv1";
+                StartTests.Field<TextBox>(editor, "HyperVUsername").Text = "admin";
+                StartTests.Field<TextBox>(editor, "HyperVPassword").Text = "pw";
+                dropDown();
+                Assert.Equal(new[] { "Web", "Db" }, vms.Items.Cast<string>());
+
+                // An unreachable host gives its message; the list stays empty for the next try.
+                vms.Items.Clear();
+                StartTests.Field<TextBox>(editor, "HyperVHostname").Text = "nohost";
+                Assert.Equal(new[] { "MessageBoxForm" }, RegistrationTests.CloseForms(f => f.GetType().Name == "MessageBoxForm", dropDown));
+                Assert.Empty(vms.Items);
+                Assert.True(editor.Visible);
+            }
         }
 
         [Fact]

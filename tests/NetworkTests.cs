@@ -68,6 +68,25 @@ namespace Tests
         }
 
         [Fact]
+        public void SelectionShowsTheLastAnswerAndPingsAgainInTheBackground()
+        {
+            using (MainForm form = StartTests.Open())
+            {
+                RdNode folder = new RdNode(new Folder("Lab", true));
+                RdNode node = Desktop("pc", "127.0.0.1");
+                folder.Nodes.Add(node);
+                form.ConnectionPad.RdView.RootNode.Nodes.Add(folder);
+                Assert.True(VncServer.Pump(() => node.ImageIndex == 3));
+
+                // The host goes away: selecting it does not wait for a ping.
+                node.Desktop.Hostname = "no-such-host.invalid";
+                form.ConnectionPad.RdView.SelectedNode = node;
+                Assert.True(StartTests.Field<System.Windows.Forms.ToolStripMenuItem>(form, "menuHostManagerShutdown").Enabled);
+                Assert.True(VncServer.Pump(() => node.ImageIndex == 2), "the background ping's answer");
+            }
+        }
+
+        [Fact]
         public void StartupOfAFolderWakesOnlyItsOfflineDesktops()
         {
             using (MainForm form = StartTests.Open())

@@ -64,7 +64,7 @@ namespace Tests
         /// <summary>
         /// Runs action while a timer closes every form that match picks; returns their type names.
         /// </summary>
-        private static List<string> CloseForms(Func<Form, bool> match, Action action)
+        internal static List<string> CloseForms(Func<Form, bool> match, Action action)
         {
             List<string> closed = new List<string>();
             using (Timer timer = new Timer { Interval = 300 })
@@ -115,6 +115,19 @@ namespace Tests
             Assert.Equal("ab-c$", StoredKey());
             RegManager.Instance.SaveSingleKey(null);
             Assert.Null(StoredKey());
+        }
+
+        [Fact]
+        public void RegFormShowsTheVersionAndKeepsTheKeyWhenSavedEmpty()
+        {
+            RegManager.Instance.SaveSingleKey(new SecureString("ABC-123"));
+            using (RegForm form = new RegForm())
+            {
+                form.Show();
+                Assert.Equal("RdClient " + typeof(RegForm).Assembly.GetName().Version, form.Controls.OfType<LicenseInfo>().Single().ProdVersion.Text);
+                ((Button)form.AcceptButton).PerformClick();
+                Assert.Equal("ABC-123", StoredKey());
+            }
         }
 
         [Fact]

@@ -195,13 +195,20 @@ namespace Tests
                 using (MainForm form = Open())
                 {
                     Set(form, "configFile", sample);
-                    Field<ToolStripMenuItem>(form, "menuFileRefresh").PerformClick();
+                    Key(form, Keys.F5);
                     Assert.EndsWith(" - " + sample, form.Text);
                     Assert.True(Field<ToolStripMenuItem>(form, "menuLangDE").Enabled);
                     Field<ToolStripMenuItem>(form, "menuViewShowToolStrip").PerformClick();
                     Field<ToolStripMenuItem>(form, "menuViewShowRightPads").PerformClick();
+                    form.ConnectionPad.RdView.SelectedNode = form.ConnectionPad.RdView.RootNode;
                     Field<ToolStripMenuItem>(form, "menuLangDE").PerformClick();
                     AssertTexts(form, "&Datei", "Öffnet eine Konfigurationsdatei", "Verbindungen", "Remotedesktops", "    Standard-Desktop", "Meldung");
+                    Assert.Equal("Trennt alle Desktops der Auswahl", Field<ToolStripMenuItem>(form, "menuConnectionDisconnect").ToolTipText);
+                    Assert.Equal("Strg+M", Field<ToolStripMenuItem>(form, "menuViewShowMenuStrip").ShortcutKeyDisplayString);
+                    // Settings: window mode to themes; Redirections: disk drives to devices.
+                    ListView properties = Find<ListView>(Field<PropertiesPad>(form, "propertiesPad"), "listView");
+                    Assert.Equal(new[] { 0, 0, 0, 0, 0, 0, 1, 1, 2, 2, 2, 2, 2, 2, 2, 3, 3, 3, 3, 4, 4, 4, 4 },
+                        properties.Items.Cast<ListViewItem>().Select(i => properties.Groups.IndexOf(i.Group)));
 
                     Set(form, "configFile", file);
                     Set(form, "cnfFileValid", true);
@@ -231,6 +238,12 @@ namespace Tests
 
                     Field<ToolStripMenuItem>(form, "menuLangEN").PerformClick();
                     AssertTexts(form, "&File", "Opens a configuration file", "Connections", "Remote Desktops", "    Default desktop", "Message");
+
+                    // A hidden menu bar comes back with its shortcut.
+                    Field<ToolStripMenuItem>(form, "menuViewShowMenuStrip").PerformClick();
+                    Assert.False(Field<MenuStrip>(form, "menuStrip").Visible);
+                    Key(form, Keys.Control | Keys.M);
+                    Assert.True(Field<MenuStrip>(form, "menuStrip").Visible);
                 }
             }
             finally
@@ -238,6 +251,42 @@ namespace Tests
                 Thread.CurrentThread.CurrentUICulture = uiCulture;
                 File.Delete(sample);
             }
+        }
+
+        [Fact]
+        public void AFailedLoadIsReportedAndSaveThenWritesOnlyWhereTheUserSays()
+        {
+            string text = Path.GetTempFileName();
+            File.WriteAllText(text, "just some text, 25 bytes\n");
+            File.WriteAllText(file, Sample());
+            try
+            {
+                using (MainForm form = Open())
+                {
+                    Set(form, "configFile", file);
+                    Key(form, Keys.F5);
+                    Set(form, "configFile", text);
+                    Assert.Equal(new[] { "MessageBoxForm" }, RegistrationTests.CloseForms(f => f.GetType().Name == "MessageBoxForm", () => Key(form, Keys.F5)));
+                    Assert.DoesNotContain(" - ", form.Text);
+
+                    // Save asks for a file name first; cancelled, it writes nothing.
+                    Assert.Equal(new[] { "DialogForm" }, RegistrationTests.CloseForms(f => f.GetType().Name == "DialogForm", () => Key(form, Keys.Control | Keys.S)));
+                    Assert.Equal("just some text, 25 bytes\n", File.ReadAllText(text));
+                }
+            }
+            finally
+            {
+                File.Delete(text);
+            }
+        }
+
+        /// <summary>
+        /// Presses a key in the main window, as the keyboard does.
+        /// </summary>
+        private static void Key(MainForm form, Keys key)
+        {
+            Message message = Message.Create(form.Handle, 0x100, (IntPtr)(int)key, IntPtr.Zero);
+            typeof(Form).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { message, key });
         }
 
         /// <summary>
@@ -289,8 +338,8 @@ namespace Tests
                 Assert.All(items, i => Assert.Matches(new Regex(@"^\d\d\.\d\d\. \d\d:\d\d:\d\d$"), i.Text));
                 using (EventLog log = new EventLog(Strings.ProductName))
                 {
-                    Assert.Equal(log.Entries.Cast<EventLogEntry>().Where(x => x.EntryType != EventLogEntryType.SuccessAudit).Select(x => x.Message),
-                        list.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
+                    Assert.Equal(log.Entries.Cast<EventLogEntry>().Where(x => x.EntryType != EventLogEntryType.SuccessAudit).Select(x => x.Message + x.TimeGenerated),
+                        list.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text + i.Tag));
                 }
 
                 filter.Text = token;
@@ -300,6 +349,18 @@ namespace Tests
                 Assert.Equal(new[] { token + " a", token + " b", token + " c" }, shown());
                 clickMessageHeader();
                 Assert.Equal(new[] { token + " c", token + " b", token + " a" }, shown());
+
+                // The time column sorts by time, across days and months.
+                List<ListViewItem> buffer = Field<List<ListViewItem>>(view, "itemBuffer");
+                foreach (DateTime time in new[] { new DateTime(2025, 12, 14, 8, 0, 0), new DateTime(2025, 11, 30, 23, 50, 0), new DateTime(2025, 12, 1, 0, 10, 0) })
+                    buffer.Add(new ListViewItem(new[] { time.ToString("dd.MM. HH:mm:ss", CultureInfo.InvariantCulture), token + " t" + time.Day }) { ImageIndex = 0, Tag = time });
+                filter.Text = token + " t";
+                Action clickTimeHeader = () => typeof(EventLogView).GetMethod("OnColumnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { list, new ColumnClickEventArgs(0) });
+                clickTimeHeader();
+                Assert.Equal(new[] { token + " t30", token + " t1", token + " t14" }, shown());
+                clickTimeHeader();
+                Assert.Equal(new[] { token + " t14", token + " t1", token + " t30" }, shown());
+                buffer.RemoveRange(buffer.Count - 3, 3);
 
                 filter.Text = token + " b";
                 Assert.Equal(new[] { token + " b" }, shown());

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Security.Authentication;
@@ -139,9 +140,47 @@ namespace Tests
                 form.Controls.Add(panel);
                 form.Show();
                 panel.Connect("127.0.0.1", "user", VncServer.Password, this.server.Port);
-                panel.Type(Keys.Q);
+                panel.Type(Keys.Q, 'q');
+                panel.Type(Keys.OemPeriod, '.');
                 Assert.True(VncServer.Pump(() => File.ReadAllText(this.server.Log).Contains("keyboard(up, 0x71 \"q\")")));
+                Assert.True(VncServer.Pump(() => File.ReadAllText(this.server.Log).Contains("keyboard(up, 0x2e \"period\")")));
                 panel.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void UpdateInBandsIsDrawnWhereEachBandBelongs()
+        {
+            // Xvnc (Debian's tigervnc-standalone-server) sends a 640x480 screen in bands of rows.
+            int port = VncServer.FreePort();
+            using (Process xvnc = Process.Start(new ProcessStartInfo("Xvnc", $"-displayfd 1 -geometry 640x480 -depth 24 -SecurityTypes None -localhost -rfbport {port} -nolisten tcp") { UseShellExecute = false, RedirectStandardOutput = true }))
+            using (Form form = new Form())
+            {
+                try
+                {
+                    Process.Start("xsetroot", "-display :" + xvnc.StandardOutput.ReadLine() + " -solid #336699").WaitForExit();
+                    VncPanel panel = new VncPanel();
+                    form.Controls.Add(panel);
+                    form.Show();
+                    panel.Connect("127.0.0.1", "user", string.Empty, port);
+                    int colour = Color.FromArgb(0x33, 0x66, 0x99).ToArgb();
+
+                    // Read back as the pad paints it.
+                    Func<bool> drawn = () =>
+                    {
+                        using (Bitmap shown = new Bitmap(panel.Desktop))
+                        {
+                            return new[] { 0, 240, 479 }.All(y => shown.GetPixel(320, y).ToArgb() == colour);
+                        }
+                    };
+                    Assert.True(VncServer.Pump(drawn));
+                    panel.Disconnect();
+                }
+                finally
+                {
+                    xvnc.Kill();
+                    xvnc.WaitForExit();
+                }
             }
         }
 
@@ -166,9 +205,10 @@ namespace Tests
         /// <summary>Presses and releases a key the way the panel gets it from WinForms.</summary>
         private sealed class KeyPanel : VncPanel
         {
-            public void Type(Keys key)
+            public void Type(Keys key, char character)
             {
                 this.OnKeyDown(new KeyEventArgs(key));
+                this.OnKeyPress(new KeyPressEventArgs(character));
                 this.OnKeyUp(new KeyEventArgs(key));
             }
         }
