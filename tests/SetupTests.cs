@@ -326,7 +326,8 @@ namespace Tests
                 ListView list = Field<ListView>(view, "lstEventLog");
                 TextBox filter = Field<TextBox>(view, "txtFilter");
                 Func<string[]> shown = () => list.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).Where(t => t.StartsWith(token)).ToArray();
-                Action<Func<bool>> wait = done => { for (int i = 0; i < 500 && !done(); i++) { Application.DoEvents(); Thread.Sleep(10); } };
+                // Mono raises EntryWritten from a file watcher, at times seconds late.
+                Action<Func<bool>> wait = done => { for (int i = 0; i < 3000 && !done(); i++) { Application.DoEvents(); Thread.Sleep(10); } };
 
                 Log.AuditInfo(token + " audit");
                 Log.Info(token + " b");
