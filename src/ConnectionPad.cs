@@ -24,8 +24,7 @@ namespace RdClient {
     internal sealed partial class ConnectionPad : DockContent {
         #region Variables
         /// <summary>
-        /// Set by OnItemDrag and read by OnDragDrop; it still holds the last dragged node
-        /// afterwards.
+        /// Set by OnItemDrag and read by OnDragDrop; null when no node of this tree is dragged.
         /// </summary>
         private RdNode dragnode;
         #endregion
@@ -85,8 +84,13 @@ namespace RdClient {
                 RdView.SelectedNode = addnode;
                 Log.Info(string.Format(CultureInfo.InvariantCulture, Strings.logAddConnection + Environment.NewLine + addnode.Desktop.Summary));
             } finally {
-                addnode?.Dispose();
-                root?.Dispose();
+                // Only a node that did not enter the tree is disposed.
+                if(addnode?.TreeView == null) {
+                    addnode?.Dispose();
+                }
+                if(root?.TreeView == null) {
+                    root?.Dispose();
+                }
             }
         }
 
@@ -125,7 +129,9 @@ namespace RdClient {
 
                 Log.Info(string.Format(CultureInfo.InvariantCulture, Strings.logEditConnection + Environment.NewLine + rdDesktop.Desktop.Summary));
             } finally {
-                newRoot?.Dispose();
+                if(newRoot?.TreeView == null) {
+                    newRoot?.Dispose();
+                }
             }
         }
 
@@ -197,6 +203,7 @@ namespace RdClient {
         private void OnItemDrag(object sender, ItemDragEventArgs e) {
             dragnode = (RdNode)e.Item;
             _ = DoDragDrop(dragnode.ToString(), DragDropEffects.Move);
+            dragnode = null;
         }
 
         private void OnDragDrop(object sender, DragEventArgs e) {
@@ -217,7 +224,7 @@ namespace RdClient {
             RdNode rdDestination = rdNode;
 
             // Reject invalid drop targets
-            if(rdDestination == null || parentNode == null || dragnode.Level == 0 || rdDestination.Level < 1) {
+            if(rdDestination == null || rdDestination == dragnode || parentNode == null || dragnode.Level == 0 || rdDestination.Level < 1) {
                 SystemSounds.Beep.Play();
                 return;
             }
@@ -241,8 +248,9 @@ namespace RdClient {
             } else {
                 // Remove the node from the parent
                 dragnode.Remove();
-                // A folder emptied by the drag is removed, matching RemoveNode and EditNode.
-                if(parentNode.Nodes.Count == 0) {
+                // A folder emptied by the drag is removed, matching RemoveNode and EditNode, unless
+                // it is where the node is dropped.
+                if(parentNode.Nodes.Count == 0 && parentNode != rdDestination) {
                     parentNode.Parent.Nodes.Remove(parentNode);
                 }
 
@@ -265,8 +273,8 @@ namespace RdClient {
         }
 
         private void OnDragEnter(object sender, DragEventArgs e) {
-            // Every drag is accepted here; OnDragDrop decides whether the target is valid.
-            e.Effect = DragDropEffects.Move;
+            // Only a node of this tree is accepted; OnDragDrop decides whether the target is valid.
+            e.Effect = dragnode != null ? DragDropEffects.Move : DragDropEffects.None;
         }
 
         private void OnChangeLanguage() {

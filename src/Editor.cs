@@ -92,9 +92,9 @@ namespace RdClient
 			this.CreateFolder.Checked = !this.SelectFolder.Checked;
 			if (this.SelectFolder.Enabled)
 			{
-				// childname is never null here. FindString matches by prefix, and the fallback
-				// below picks the first folder when nothing matches.
-				this.SelectFolderCombo.SelectedIndex = ((childname == null) ? 0 : this.SelectFolderCombo.FindString(childname));
+				// childname is never null here. FindStringExact matches the whole name, and the
+				// fallback below picks the first folder when nothing matches.
+				this.SelectFolderCombo.SelectedIndex = ((childname == null) ? 0 : this.SelectFolderCombo.FindStringExact(childname));
 				if (this.SelectFolderCombo.SelectedIndex == -1 && this.SelectFolderCombo.Items.Count > 0)
 				{
 					this.SelectFolderCombo.SelectedIndex = 0;
@@ -267,7 +267,7 @@ namespace RdClient
 			try
 			{
 				System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
-				System.Diagnostics.Process.Start("hh.exe", "-800 " + Application.StartupPath + arg + "\\" + Properties.Strings.ProductName + ".chm::editor.html");
+				System.Diagnostics.Process.Start("hh.exe", "-800 \"" + Application.StartupPath + arg + "\\" + Properties.Strings.ProductName + ".chm::editor.html\"")?.Dispose();
 			}
 			finally
 			{

@@ -378,7 +378,7 @@ namespace RdClient
                 // The finally block resets the cursor even if Process.Start throws. The exception
                 // still reaches the caller.
                 Cursor.Current = Cursors.WaitCursor;
-                System.Diagnostics.Process.Start("hh.exe", "-800 " + Application.StartupPath + twoLetterLanguageName + @"\" + Strings.ProductName + ".chm::protocolpad.html");
+                System.Diagnostics.Process.Start("hh.exe", "-800 \"" + Application.StartupPath + twoLetterLanguageName + @"\" + Strings.ProductName + ".chm::protocolpad.html\"")?.Dispose();
             }
             finally
             {

@@ -68,7 +68,7 @@ namespace RdClient
             }
             if (vmGUID == null)
             {
-                if (Environment.MachineName.Equals(HyperV.Host.Name))
+                if (Environment.MachineName.Equals(HyperV.Host.Name, StringComparison.OrdinalIgnoreCase))
                 {
                     throw new RdClientException(Strings.NotRunningAsAdministrator);
                 }
@@ -86,7 +86,10 @@ namespace RdClient
                     M.ManagementObjectCollection vmShutdownComponents = vmGUID.GetRelated("Msvm_ShutdownComponent");
 
                     M.ManagementObjectCollection.ManagementObjectEnumerator manager = vmShutdownComponents.GetEnumerator();
-                    manager.MoveNext();
+                    if (!manager.MoveNext())
+                    {
+                        throw new ArgumentException(Strings.InvalidState);
+                    }
                     M.ManagementObject vmShutdownComponent = (M.ManagementObject)manager.Current;
 
                     //// The ShutdownComponent hosted by the guest operating system accepts a request from a management client to shut down or restart the virtual
@@ -113,6 +116,7 @@ namespace RdClient
             {
                 vmGUID = null;
                 scope = null;
+                throw;
             }
         }
 
@@ -129,7 +133,7 @@ namespace RdClient
             }
             if (vmGUID == null)
             {
-                if (Environment.MachineName.Equals(HyperV.Host.Name))
+                if (Environment.MachineName.Equals(HyperV.Host.Name, StringComparison.OrdinalIgnoreCase))
                 {
                     throw new RdClientException(Strings.NotRunningAsAdministrator);
                 }
@@ -185,8 +189,8 @@ namespace RdClient
                         virtualSystemSnapshotService = GetServiceObject("Msvm_VirtualSystemSnapshotService");
                         M.ManagementBaseObject inputParameters = virtualSystemSnapshotService.GetMethodParameters("CreateSnapshot");
                         inputParameters["AffectedSystem"] = vmGUID.Path.Path;
-                        snapshot = GetServiceObject("CIM_SettingData");
-                        inputParameters["SnapshotSettings"] = snapshot;
+                        // No settings of its own: the snapshot takes the host's defaults.
+                        inputParameters["SnapshotSettings"] = string.Empty;
                         inputParameters["SnapshotType"] = (ushort)2;
                         M.ManagementBaseObject outParams = virtualSystemSnapshotService.InvokeMethod("CreateSnapshot", inputParameters, null);
                         EvaluateReturnCode(outParams);
@@ -206,13 +210,15 @@ namespace RdClient
                         {
                             virtualSystemSnapshotService = GetServiceObject("Msvm_VirtualSystemSnapshotService");
                             M.ManagementBaseObject inputParameters = virtualSystemSnapshotService.GetMethodParameters("DestroySnapshot");
+                            snapshot.Dispose();
                             snapshot = cs;
-                            inputParameters["AffectedSnapshot"] = snapshot;
+                            inputParameters["AffectedSnapshot"] = snapshot.Path.Path;
                             M.ManagementBaseObject outParams = virtualSystemSnapshotService.InvokeMethod("DestroySnapshot", inputParameters, null);
                             EvaluateReturnCode(outParams);
                          
                             break;
                         }
+                        snapshots.Dispose();
                     }
                     else
                     {
@@ -224,6 +230,7 @@ namespace RdClient
             {
                 vmGUID = null;
                 scope = null;
+                throw;
             }
             finally
             {
@@ -352,7 +359,7 @@ namespace RdClient
             sco.Timeout = new TimeSpan(0, 0, 3);
             sco.Locale = CultureInfo.CurrentUICulture.ToString();
 
-            if (Environment.MachineName.Equals(host))
+            if (Environment.MachineName.Equals(host, StringComparison.OrdinalIgnoreCase))
             {
                 host = ".";
                 sco.EnablePrivileges = true; // for Vista

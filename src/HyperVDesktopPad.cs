@@ -75,9 +75,8 @@ namespace RdClient
                 if (v == null)
                 {
                     // A missing VM on the local machine is reported as a rights problem, elsewhere
-                    // as not found. String.Equals is ordinal and case-sensitive, so a host name
-                    // that differs only in case counts as remote.
-                    if (System.Environment.MachineName.Equals(node.Desktop.HyperV.Host.Name))
+                    // as not found. Machine names are compared regardless of case.
+                    if (System.Environment.MachineName.Equals(node.Desktop.HyperV.Host.Name, StringComparison.OrdinalIgnoreCase))
                     {
                         throw new RdClientException(Properties.Strings.NotRunningAsAdministrator);
                     }

@@ -382,6 +382,10 @@ namespace RdClient
         }
       }
       
+      // Menus and properties show the selected node; another node's session leaves them.
+      if (node != this.ConnectionPad.SelectedNode)
+        return;
+
       this.UpdateMenuStrips(node);
 
       if (PropertiesUpdate != null)
@@ -528,6 +532,15 @@ namespace RdClient
           this.Caption = this.configFile;
         }
       }
+      catch (Exception ex)
+      {
+        // Nothing was written, so the file chosen is no valid file to save to.
+        cnfFileValid = false;
+        string message = Strings.ConfigfileSaveError;
+        if (this.StatusUpdate != null)
+          this.StatusUpdate(new StatusUpdateArgs(message + ex.Message, MessageLevel.Error));
+        MessageBox.Show(message + ex.Message, Strings.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, 0);
+      }
       finally
       {
         dialog.Dispose();
@@ -548,7 +561,7 @@ namespace RdClient
         if (File.Exists(this.configFile))
         {
           // A file removed between the existence check and the load is ignored. Any other failure
-          // except RdClientException is swallowed by the outer catch.
+          // is shown.
           try
           {
             Setup.LoadFromBin(this.configFile);
@@ -557,7 +570,7 @@ namespace RdClient
             this.ApplySetup();
             Log.Info(Strings.logConfigRefresh);
           }
-          catch (RdClientException ex)
+          catch (Exception ex) when (!(ex is FileNotFoundException))
           {
             // The splash is closed before the error box so the box is not hidden behind it during
             // start up.
@@ -877,7 +890,7 @@ namespace RdClient
       try
       {
         Cursor.Current = Cursors.WaitCursor;
-        Process.Start("hh.exe", "-800 " + Application.StartupPath + cultureExtension + "\\" + Strings.ProductName + ".chm::connectionpad.html");
+        Process.Start("hh.exe", "-800 \"" + Application.StartupPath + cultureExtension + "\\" + Strings.ProductName + ".chm::connectionpad.html\"")?.Dispose();
       }
       finally
       {
@@ -1474,7 +1487,7 @@ namespace RdClient
       try
       {
         Cursor.Current = Cursors.WaitCursor;
-        Process.Start("hh.exe", "-800 " + Application.StartupPath + cultureExtension + "\\" + Strings.ProductName + ".chm");
+        Process.Start("hh.exe", "-800 \"" + Application.StartupPath + cultureExtension + "\\" + Strings.ProductName + ".chm\"")?.Dispose();
       }
       finally
       {
@@ -1653,12 +1666,12 @@ namespace RdClient
         else if (type == ShutdownType.Reboot)
         {
           inParams["Flags"] = 6; //EWX_REBOOT, EWX_forced
-          os.InvokeMethod("Reboot", null);
+          os.InvokeMethod("Win32Shutdown", inParams, null);
         }
         else if (type == ShutdownType.Shutdown)
         {
           inParams["Flags"] = 5; //EWX_SHUTDOWN, EWX_forced
-          os.InvokeMethod("Shutdown", null);
+          os.InvokeMethod("Win32Shutdown", inParams, null);
         }
       }
       finally

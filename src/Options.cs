@@ -201,7 +201,7 @@ namespace RdClient
             try
             {
                 Cursor.Current = Cursors.WaitCursor;
-                Process.Start("hh.exe", "-800 " + Application.StartupPath + twoLetterLanguageName + @"\" + Strings.ProductName + ".chm::options.html");
+                Process.Start("hh.exe", "-800 \"" + Application.StartupPath + twoLetterLanguageName + @"\" + Strings.ProductName + ".chm::options.html\"")?.Dispose();
             }
             finally
             {

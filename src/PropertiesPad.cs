@@ -134,36 +134,40 @@ namespace RdClient
                     if(node.Desktop.MACAddresses.Length > 0)
                         display = display.Substring(0, display.Length - 1);
                     this.listView.Items[5].SubItems[1].Text = display;
-                    Credential credential = node.Desktop.Default.Credential.GetCredential();
-                    // A missing credential marks both User Name and Domain as Invalid rather than
-                    // leaving them blank.
-                    if (credential == null)
+                    // Without a default desktop its rows stay empty, as cleared above.
+                    if (d != null)
                     {
-                        this.listView.Items[6].SubItems[1].Text = Strings.Invalid;
-                        this.listView.Items[7].SubItems[1].Text = Strings.Invalid;
+                        Credential credential = node.Desktop.Default.Credential.GetCredential();
+                        // A missing credential marks both User Name and Domain as Invalid rather than
+                        // leaving them blank.
+                        if (credential == null)
+                        {
+                            this.listView.Items[6].SubItems[1].Text = Strings.Invalid;
+                            this.listView.Items[7].SubItems[1].Text = Strings.Invalid;
+                        }
+                        else
+                        {
+                            this.listView.Items[6].SubItems[1].Text = credential.UserName;
+                            this.listView.Items[7].SubItems[1].Text = credential.Domain;
+                        }
+                        this.listView.Items[8].SubItems[1].Text = (node.Desktop.Default.WindowMode == WindowMode.Fullscreen) ? Strings.txtFullscreen : Strings.txtEmbedded;
+                        this.listView.Items[9].SubItems[1].Text = (node.Desktop.Default.AdminMode) ? Strings.Yes : Strings.No;
+                        // An audio mode outside these three leaves the cell empty, as cleared above.
+                        if (node.Desktop.Default.AudioMode == AudioMode.PlayOnClient)
+                            this.listView.Items[10].SubItems[1].Text = Strings.txtPlayOnClient;
+                        else if (node.Desktop.Default.AudioMode == AudioMode.PlayOnServer)
+                            this.listView.Items[10].SubItems[1].Text = Strings.txtPlayOnServer;
+                        else if (node.Desktop.Default.AudioMode == AudioMode.DoNotPlay)
+                            this.listView.Items[10].SubItems[1].Text = Strings.txtDoNotPlay;
+                        this.listView.Items[11].SubItems[1].Text = (node.Desktop.Default.WindowsKey) ? Strings.Yes : Strings.No;
+                        this.listView.Items[12].SubItems[1].Text = (node.Desktop.Default.CacheBitmap) ? Strings.Yes : Strings.No;
+                        this.listView.Items[13].SubItems[1].Text = (node.Desktop.Default.AllowWallpaper) ? Strings.Yes : Strings.No;
+                        this.listView.Items[14].SubItems[1].Text = (node.Desktop.Default.AllowThemes) ? Strings.Yes : Strings.No;
+                        this.listView.Items[15].SubItems[1].Text = (node.Desktop.Default.RedirectDisks) ? Strings.Yes : Strings.No;
+                        this.listView.Items[16].SubItems[1].Text = (node.Desktop.Default.RedirectPrinters) ? Strings.Yes : Strings.No;
+                        this.listView.Items[17].SubItems[1].Text = (node.Desktop.Default.RedirectPorts) ? Strings.Yes : Strings.No;
+                        this.listView.Items[18].SubItems[1].Text = (node.Desktop.Default.RedirectDevices) ? Strings.Yes : Strings.No;
                     }
-                    else
-                    {
-                        this.listView.Items[6].SubItems[1].Text = credential.UserName;
-                        this.listView.Items[7].SubItems[1].Text = credential.Domain;
-                    }
-                    this.listView.Items[8].SubItems[1].Text = (node.Desktop.Default.WindowMode == WindowMode.Fullscreen) ? Strings.txtFullscreen : Strings.txtEmbedded;
-                    this.listView.Items[9].SubItems[1].Text = (node.Desktop.Default.AdminMode) ? Strings.Yes : Strings.No;
-                    // An audio mode outside these three leaves the cell empty, as cleared above.
-                    if (node.Desktop.Default.AudioMode == AudioMode.PlayOnClient)
-                        this.listView.Items[10].SubItems[1].Text = Strings.txtPlayOnClient;
-                    else if (node.Desktop.Default.AudioMode == AudioMode.PlayOnServer)
-                        this.listView.Items[10].SubItems[1].Text = Strings.txtPlayOnServer;
-                    else if (node.Desktop.Default.AudioMode == AudioMode.DoNotPlay)
-                        this.listView.Items[10].SubItems[1].Text = Strings.txtDoNotPlay;
-                    this.listView.Items[11].SubItems[1].Text = (node.Desktop.Default.WindowsKey) ? Strings.Yes : Strings.No;
-                    this.listView.Items[12].SubItems[1].Text = (node.Desktop.Default.CacheBitmap) ? Strings.Yes : Strings.No;
-                    this.listView.Items[13].SubItems[1].Text = (node.Desktop.Default.AllowWallpaper) ? Strings.Yes : Strings.No;
-                    this.listView.Items[14].SubItems[1].Text = (node.Desktop.Default.AllowThemes) ? Strings.Yes : Strings.No;
-                    this.listView.Items[15].SubItems[1].Text = (node.Desktop.Default.RedirectDisks) ? Strings.Yes : Strings.No;
-                    this.listView.Items[16].SubItems[1].Text = (node.Desktop.Default.RedirectPrinters) ? Strings.Yes : Strings.No;
-                    this.listView.Items[17].SubItems[1].Text = (node.Desktop.Default.RedirectPorts) ? Strings.Yes : Strings.No;
-                    this.listView.Items[18].SubItems[1].Text = (node.Desktop.Default.RedirectDevices) ? Strings.Yes : Strings.No;
                     this.listView.Items[19].SubItems[1].Text = (node.Desktop.UseGateway) ? Strings.Yes : Strings.No;
                     this.listView.Items[20].SubItems[1].Text = node.Desktop.GatewayServer;
                     Credential gatewaycredential = node.Desktop.GatewayCredential.GetCredential();
@@ -224,9 +228,9 @@ namespace RdClient
             {
                 // Names are indented by four spaces, and item i maps to prpPadItem(i+1), so "Name"
                 // is prpPadItem1.
-                st = "    " + rm.GetString("prpPadItem" + (i + 1).ToString(CultureInfo.InvariantCulture), Setup.AppSettings.Culture);
+                st = rm.GetString("prpPadItem" + (i + 1).ToString(CultureInfo.InvariantCulture), Setup.AppSettings.Culture);
                 if (st != null)
-                    this.listView.Items[i].Text = st;
+                    this.listView.Items[i].Text = "    " + st;
             }
 
             st = Strings.AutoHide;
@@ -268,7 +272,7 @@ namespace RdClient
             {
                 // The finally block restores the cursor even when starting hh.exe throws.
                 Cursor.Current = Cursors.WaitCursor;
-                System.Diagnostics.Process.Start("hh.exe", "-800 " + System.Windows.Forms.Application.StartupPath + file + "\\" + Strings.ProductName + ".chm::propertiespad.html");
+                System.Diagnostics.Process.Start("hh.exe", "-800 \"" + System.Windows.Forms.Application.StartupPath + file + "\\" + Strings.ProductName + ".chm::propertiespad.html\"")?.Dispose();
             }
             finally { Cursor.Current = Cursors.Default; }
 	    }

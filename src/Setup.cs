@@ -222,10 +222,11 @@ namespace RdClient
                                 remdesktop.HyperV.Host.Name = GetString(xmlServerNode, "HyperVHost");
                                 string[] macStrings = GetString(xmlServerNode, "MAC").Split(new char[] { ',' });
                                 MACAddress[] macAddresses = new MACAddress[macStrings.Length];
+                                int macCount = 0;
                                 for (int macIdx = 0; macIdx < macStrings.Length; macIdx++)
                                 {
                                     if (!string.IsNullOrEmpty(MACAddress.Parse(macStrings[macIdx]).ToString()))
-                                        macAddresses[macIdx] = MACAddress.Parse(macStrings[macIdx]);
+                                        macAddresses[macCount++] = MACAddress.Parse(macStrings[macIdx]);
                                     else
                                         Array.Resize(ref macAddresses, macAddresses.Length - 1);
                                 }
@@ -240,7 +241,7 @@ namespace RdClient
                                 remdesktop.RDP.RedirectPorts = Convert.ToBoolean(GetString(xmlServerNode, "RedirectPorts"), CultureInfo.InvariantCulture);
                                 remdesktop.RDP.RedirectDevices = Convert.ToBoolean(GetString(xmlServerNode, "RedirectDevices"), CultureInfo.InvariantCulture);
                                 remdesktop.RDP.AdminMode = Convert.ToBoolean(GetString(xmlServerNode, "AdminMode"), CultureInfo.InvariantCulture);
-                                remdesktop.RDP.Host.Port = Convert.ToInt16(GetString(xmlServerNode, "Port"), CultureInfo.InvariantCulture);
+                                remdesktop.RDP.Host.Port = Convert.ToUInt16(GetString(xmlServerNode, "Port"), CultureInfo.InvariantCulture);
                                 remdesktop.RDP.CacheBitmap = Convert.ToBoolean(GetString(xmlServerNode, "CacheBitmap"), CultureInfo.InvariantCulture);
                                 remdesktop.RDP.WindowsKey = Convert.ToBoolean(GetString(xmlServerNode, "WindowsKey"), CultureInfo.InvariantCulture);
                                 remdesktop.RDP.AllowWallpaper = Convert.ToBoolean(GetString(xmlServerNode, "AllowWallpaper"), CultureInfo.InvariantCulture);
@@ -308,6 +309,7 @@ namespace RdClient
 				cs = new CryptoStream(fs, des.CreateDecryptor(Encoding.ASCII.GetBytes(key), iv), CryptoStreamMode.Read);
 
 				BinaryFormatter bf = new BinaryFormatter();
+				bf.Binder = new SetupBinder();
 				setupInfo = (ArrayList)bf.Deserialize(cs);
 			}
 
@@ -356,6 +358,37 @@ namespace RdClient
 			rootExpanded = (bool)setupInfo[4];
             folders = (List<Folder>)setupInfo[5];
 			CredentialList = (List<Credential>)setupInfo[6];
+		}
+
+		/// <summary>
+		/// Lets a binary Config file name only the types a setup is made of: this program's own,
+		/// the culture, strings, numbers and the lists that hold them.
+		/// </summary>
+		private sealed class SetupBinder : SerializationBinder
+		{
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				Type type = Type.GetType(typeName + ", " + assemblyName);
+				if (type == null || !Allowed(type))
+				{
+					throw new RdClientException(Strings.ConfigfileInvalid);
+				}
+				return type;
+			}
+
+			private static bool Allowed(Type type)
+			{
+				if (type.IsArray)
+				{
+					return Allowed(type.GetElementType());
+				}
+				if (type.IsGenericType)
+				{
+					return type.GetGenericTypeDefinition() == typeof(List<>) && Allowed(type.GetGenericArguments()[0]);
+				}
+				return type.Assembly == typeof(Setup).Assembly || type.IsPrimitive || type == typeof(string) || type == typeof(ArrayList)
+					|| type == typeof(FormWindowState) || type.Namespace == "System.Globalization";
+			}
 		}
 
 		internal static void LoadDomains()

@@ -97,7 +97,7 @@ namespace RdClient {
         protected override void WndProc(ref System.Windows.Forms.Message m) {
             // Key code and current modifiers are combined into one Keys value, so a shortcut is
             // matched by a single equality test.
-            Keys lparam = (Keys)(int)m.WParam | Control.ModifierKeys;
+            Keys lparam = (Keys)(int)(long)m.WParam | Control.ModifierKeys;
             if (m.Msg == WM_KEYUP && lparam == Keys.Snapshot) {
                 // the snapshot key will release the last fullscreen snapshot from the clipboard,
                 // so we need to grab the screen in the actual keyup event

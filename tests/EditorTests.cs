@@ -167,6 +167,8 @@ namespace Tests
         {
             using (MainForm form = OpenMain(out ConnectionPad pad))
             {
+                // A folder listed earlier whose name starts with the node's folder's name.
+                Desktop(pad, "Lab 2", "srv9");
                 Desktop(pad, "Prod", "srv0");
                 RdNode node = Desktop(pad, "Lab", "srv1");
                 node.ConnectionState = ConnectionState.Connected;
@@ -219,6 +221,29 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void MenusAndPropertiesFollowTheSelectedNode()
+        {
+            using (MainForm form = OpenMain(out ConnectionPad pad))
+            {
+                ListView properties = Find<ListView>(Field<PropertiesPad>(form, "propertiesPad"), "listView");
+                RdNode a = Desktop(pad, "Lab", "a");
+                // A desktop without a default type shows its name, and Unknown for type and port.
+                pad.AddNode(new RemoteDesktop("b", DefaultType.Unknown) { Hostname = "b", MACAddresses = new RdClient.Networking.MACAddress[0] }, "Lab");
+                RdNode b = pad.SelectedNode;
+                Assert.Equal(new[] { "b", RdClient.Properties.Strings.Unknown, "b", RdClient.Properties.Strings.Unknown, "" },
+                    properties.Items.Cast<ListViewItem>().Take(5).Select(i => i.SubItems[1].Text));
+
+                // Another node's session leaves the selected node's menus and properties.
+                pad.RdView.SelectedNode = a;
+                form.OnConnectionStateUpdate(b, ConnectionState.Connected);
+                Assert.True(Field<ToolStripMenuItem>(form, "menuConnectionConnect").Enabled);
+                Assert.Equal("a", properties.Items[0].SubItems[1].Text);
+                form.OnConnectionStateUpdate(a, ConnectionState.Connected);
+                Assert.False(Field<ToolStripMenuItem>(form, "menuConnectionConnect").Enabled);
+            }
+        }
+
         private static void Drop(ConnectionPad pad, RdNode drag, RdNode target)
         {
             Application.DoEvents();
@@ -262,6 +287,11 @@ namespace Tests
                 RdNode root = pad.RdView.RootNode;
                 RdNode a = root.Nodes["A"], b = root.Nodes["B"], c = root.Nodes["C"];
 
+                // A drag from outside the tree is refused.
+                DragEventArgs outside = new DragEventArgs(new DataObject("text"), 0, 0, 0, DragDropEffects.All, DragDropEffects.None);
+                Call(pad, "OnDragEnter", pad.RdView, outside);
+                Assert.Equal(DragDropEffects.None, outside.Effect);
+
                 Drop(pad, a, x);
                 Assert.Equal(new[] { "A", "B", "C" }, Names(root));
 
@@ -281,6 +311,14 @@ namespace Tests
                 Drop(pad, d2, c);
                 Assert.Equal(new[] { "y", "d2" }, Names(c));
                 Assert.Same(d2, pad.SelectedNode);
+
+                // Onto itself, or the only desktop onto its own folder: nothing moves or goes.
+                Drop(pad, d1, d1);
+                Assert.Equal(new[] { "d1", "x", "d3" }, Names(a));
+                RdNode z = Desktop(pad, "D", "z");
+                Drop(pad, z, root.Nodes["D"]);
+                Assert.Equal(new[] { "A", "C", "D" }, Names(root));
+                Assert.Equal(new[] { "z" }, Names(root.Nodes["D"]));
             }
         }
 

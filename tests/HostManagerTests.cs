@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using RdClient;
@@ -23,7 +24,8 @@ namespace Tests
             Environment.SetEnvironmentVariable("RDCLIENT_WMI_STATE", dir);
             File.WriteAllText(Path.Combine(dir, "hv1.xml"),
                 "<host user='admin' password='pw'><vm name='Web' guid='G-WEB' state='3'/><vm name='Db' guid='G-DB' state='2'/></host>");
-            File.WriteAllText(Path.Combine(dir, "pc1.xml"), "<host user='admin' password='pw' os='on'/>");
+            // A logged-on user has open applications there: only a forced action takes effect.
+            File.WriteAllText(Path.Combine(dir, "pc1.xml"), "<host user='admin' password='pw' os='on' apps='2'/>");
         }
 
         public void Dispose() => Directory.Delete(dir, true);
@@ -89,6 +91,10 @@ namespace Tests
             web.RequestStateChange(RequestedState.Stopping);
             Assert.Equal(3, State("Web"));
             Assert.Equal(2, State("Db"));
+
+            // The host drops: the request fails and says so.
+            File.Delete(Path.Combine(dir, "hv1.xml"));
+            Assert.Throws<COMException>(() => web.RequestStateChange(RequestedState.Running));
         }
 
         [Fact]
@@ -111,6 +117,9 @@ namespace Tests
             db.RequestSnapshotChange(RequestCheckpointOperation.DeleteSnapshot);
             Assert.Empty(Snapshots("Db"));
             Assert.Equal(Strings.NoSnapshotsFound, Assert.Throws<ArgumentException>(() => db.RequestSnapshotChange(RequestCheckpointOperation.DeleteSnapshot)).Message);
+
+            File.Delete(Path.Combine(dir, "hv1.xml"));
+            Assert.Throws<COMException>(() => db.RequestSnapshotChange(RequestCheckpointOperation.CreateSnapshot));
         }
 
         [Fact]

@@ -8,6 +8,9 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Security.Cryptography;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
@@ -144,6 +147,14 @@ namespace Tests
             Assert.NotSame(expected[5], actual[5]);
             Assert.Equal("root", Setup.folders[0].Nodes[0].RDP.Credential.GetCredential().UserName);
             Assert.Equal("gwpw", Talnevik.Password.Decrypt(Setup.folders[0].Nodes[0].GatewayCredential.Password));
+
+            // A file that names a type no setup is made of is refused before anything is built.
+            string key = (string)typeof(Setup).GetField("key", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            using (TripleDES des = new TripleDESCryptoServiceProvider())
+            using (CryptoStream stream = new CryptoStream(File.Create(file), des.CreateEncryptor(Encoding.ASCII.GetBytes(key), new byte[8]), CryptoStreamMode.Write))
+                new BinaryFormatter().Serialize(stream, new ArrayList { new Version(1, 0) });
+            Assert.Equal(Strings.ConfigfileInvalid, Assert.Throws<RdClientException>(() => Setup.LoadFromBin(file)).Message);
+            Assert.Equal("Office", Setup.folders[0].Name);
         }
 
         [Fact]
@@ -168,6 +179,12 @@ namespace Tests
             Assert.Equal(AudioMode.PlayOnServer, desktops[2].RDP.AudioMode);
             Assert.Equal("alice", desktops[0].RDP.Credential.UserName);
             Assert.True(desktops[0].RDP.RedirectPrinters && desktops[1].RDP.AdminMode);
+
+            // An empty entry in the MAC list is skipped; a port above 32767 is a port.
+            File.WriteAllText(file, sample.Replace("<MAC>00-1A-2B-3C-4D-5E</MAC>", "<MAC>,00-1A-2B-3C-4D-5E,,B8-27-EB-00-00-01</MAC>").Replace("<Port>3389</Port>", "<Port>50000</Port>"));
+            Setup.LoadFromBin(file);
+            Assert.Equal("00-1A-2B-3C-4D-5E,B8-27-EB-00-00-01", MACAddress.MACAddressList(Setup.folders[0].Nodes[0].MACAddresses));
+            Assert.Equal(50000, Setup.folders[0].Nodes[0].RDP.Host.Port);
 
             var faults = new[]
             {
@@ -272,6 +289,21 @@ namespace Tests
                     // Save asks for a file name first; cancelled, it writes nothing.
                     Assert.Equal(new[] { "DialogForm" }, RegistrationTests.CloseForms(f => f.GetType().Name == "DialogForm", () => Key(form, Keys.Control | Keys.S)));
                     Assert.Equal("just some text, 25 bytes\n", File.ReadAllText(text));
+
+                    // Save As into a folder that can't be written says so and leaves no file to save to.
+                    Func<Form, bool> saveIntoProc = f =>
+                    {
+                        if (f.GetType().Name != "DialogForm" || !f.Visible)
+                            return f.GetType().Name == "MessageBoxForm";
+                        FileDialog dialog = Field<FileDialog>(f, "owner");
+                        ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).Text = "/proc/RdClient.rdc";
+                        Button save = (Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                        f.BeginInvoke((Action)save.PerformClick);
+                        return false;
+                    };
+                    Assert.Equal(new[] { "MessageBoxForm" }, RegistrationTests.CloseForms(saveIntoProc, () => Field<ToolStripMenuItem>(form, "menuFileSaveAs").PerformClick()));
+                    Assert.False(Field<bool>(form, "cnfFileValid"));
+                    Assert.DoesNotContain(" - ", form.Text);
                 }
             }
             finally

@@ -3,7 +3,8 @@
 // RDCLIENT_WMI_STATE holds one <host>.xml per host name (case-insensitive; "." is this machine).
 // No file: the host is unreachable (COMException 0x800706BA). With user/password set, any other
 // account gets access denied (UnauthorizedAccessException). Each change is written back.
-// <host user="u" password="p" os="...">       os: Win32Shutdown/Reboot/Shutdown set loggedoff/rebooted/shutdown
+// <host user="u" password="p" os="..." apps="n">   os: Win32Shutdown/Reboot/Shutdown set loggedoff/rebooted/shutdown;
+//                                             with apps (open applications) only a forced Win32Shutdown does
 //   <vm name="ElementName" guid="Name" state="EnabledState">   2 running, 3 off, 6 saved, 32779 fast saved
 //     <snapshot id="InstanceID" name="ElementName" state="EnabledState when taken"/>   last one = most current
 //   </vm>
@@ -165,6 +166,7 @@ namespace System.Management
                 case "Msvm_VirtualSystemManagementService":
                 case "Msvm_VirtualSystemSnapshotService":
                 case "Win32_OperatingSystem": r.L.Add(Obj(s, cls, cls)); break;
+                case "CIM_SettingData": r.L.AddRange(x.Elements("vm").Select(v => Obj(s, "Msvm_VirtualSystemSettingData", (string)v.Attribute("guid")))); break;
                 case "Win32_NetworkAdapterConfiguration": r.L.AddRange(macs.Select(m => Obj(s, cls, "", "MACAddress", BitConverter.ToString(m).Replace('-', ':'), "IPEnabled", true))); break;
                 case "MSNdis_EthernetCurrentAddress":
                     r.L.AddRange(macs.Select(m => Obj(s, cls, "", "NdisCurrentAddress", m))); break;
@@ -190,6 +192,8 @@ namespace System.Management
 
         internal static ManagementBaseObject Invoke(ManagementObject o, string method, ManagementBaseObject a)
         {
+            // REF and embedded-instance parameters take a path or text; an object there is a type mismatch.
+            if (a.P.Values.Any(p => p is ManagementBaseObject)) throw new ManagementException("Type mismatch");
             var x = Load(o.S, out string f, out _);
             var r = new ManagementBaseObject();
             uint rc = 4096;
@@ -230,7 +234,8 @@ namespace System.Management
                 case "Win32_OperatingSystem.Shutdown":
                     rc = 0;
                     int fl = method == "Reboot" ? 2 : method == "Shutdown" ? 1 : Convert.ToInt32(a["Flags"]);
-                    x.SetAttributeValue("os", (fl & 9) != 0 ? "shutdown" : (fl & 2) != 0 ? "rebooted" : "loggedoff");
+                    if (x.Attribute("apps") == null || (fl & 4) != 0)
+                        x.SetAttributeValue("os", (fl & 9) != 0 ? "shutdown" : (fl & 2) != 0 ? "rebooted" : "loggedoff");
                     break;
                 case "Win32_Process.Create":
                     rc = 0;
