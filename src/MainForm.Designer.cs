@@ -355,7 +355,7 @@ namespace RdClient
       resources.ApplyResources(this.menuConnectionDisconnect, "menuConnectionDisconnect");
       this.menuConnectionDisconnect.Image = global::RdClient.Properties.Images.server_disconnect;
       this.menuConnectionDisconnect.Name = "menuConnectionDisconnect";
-      this.menuConnectionDisconnect.Click += new System.EventHandler(this.menuConnectionDisonnect_Click);
+      this.menuConnectionDisconnect.Click += new System.EventHandler(this.menuConnectionDisconnect_Click);
       // 
       // toolStripSeparator5
       // 
@@ -615,7 +615,7 @@ namespace RdClient
       resources.ApplyResources(this.toolStripDisconnect, "toolStripDisconnect");
       this.toolStripDisconnect.Image = global::RdClient.Properties.Images.server_disconnect;
       this.toolStripDisconnect.Name = "toolStripDisconnect";
-      this.toolStripDisconnect.Click += new System.EventHandler(this.menuConnectionDisonnect_Click);
+      this.toolStripDisconnect.Click += new System.EventHandler(this.menuConnectionDisconnect_Click);
       // 
       // toolStripSeparator8
       // 

@@ -140,7 +140,7 @@ namespace RdClient
 
         splash.Bar = Strings.SplashLoadConfigFile;
         // A configuration file named on the command line replaces the default path.
-        string configFile = Program.IsConfigFile(args);
+        string configFile = Program.GetConfigFile(args);
         if (!String.IsNullOrEmpty(configFile))
           this.configFile = configFile;
         this.Caption = String.Empty;
@@ -742,22 +742,22 @@ namespace RdClient
     }
 
 
-    private void menuConnectionDisonnect_Click(object sender, EventArgs e)
+    private void menuConnectionDisconnect_Click(object sender, EventArgs e)
     {
-      this.menuConnectionDisonnect_Click(this.ConnectionPad.SelectedNode);
+      this.menuConnectionDisconnect_Click(this.ConnectionPad.SelectedNode);
     }
 
     /// <summary>
     /// On the root every group is handled, and on a group only its connected children. A desktop
     /// disconnects its own pad.
     /// </summary>
-    private void menuConnectionDisonnect_Click(RdNode node)
+    private void menuConnectionDisconnect_Click(RdNode node)
     {
       if (node.Level == 0)
       {
         foreach (RdNode child in node.Nodes)
         {
-          this.menuConnectionDisonnect_Click(child);
+          this.menuConnectionDisconnect_Click(child);
         }
         return;
       }
@@ -766,7 +766,7 @@ namespace RdClient
         foreach (RdNode child in node.Nodes)
         {
           if (child.ConnectionState == ConnectionState.Connected)
-            this.menuConnectionDisonnect_Click(child);
+            this.menuConnectionDisconnect_Click(child);
         }
         return;
       }
@@ -1503,8 +1503,8 @@ namespace RdClient
 
         // The homepage opens in the system default browser, with the UI language as the last path
         // segment.
-        string brz = WinOS.SystemDefaultBrowser;
-        Process.Start(brz, "https://www.software-vendor.example/Software/RdClient/" + CultureInfo.CurrentUICulture.TwoLetterISOLanguageName);
+        string browser = WinOS.SystemDefaultBrowser;
+        Process.Start(browser, "https://www.software-vendor.example/Software/RdClient/" + CultureInfo.CurrentUICulture.TwoLetterISOLanguageName);
       }
       finally
       {

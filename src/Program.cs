@@ -149,7 +149,7 @@ namespace RdClient
         /// Returns the first argument that names an existing file, or an empty string when no
         /// argument does. Options such as -NOSPLASH are skipped only because no such file exists.
         /// </summary>
-        internal static string IsConfigFile(string[] args)
+        internal static string GetConfigFile(string[] args)
         {
             string configFile = string.Empty;
 
