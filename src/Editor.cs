@@ -257,17 +257,17 @@ namespace RdClient
 
 		private void Help_Click(object sender, EventArgs e)
 		{
-			string arg = string.Empty;
+			string cultureExtension = string.Empty;
 			// Only a German UI uses the "\de" help subfolder. Every other language opens the help
 			// file in the start-up folder.
 			if (CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "de")
 			{
-				arg = "\\" + CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
+				cultureExtension = "\\" + CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
 			}
 			try
 			{
 				System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
-				System.Diagnostics.Process.Start("hh.exe", "-800 \"" + Application.StartupPath + arg + "\\" + Properties.Strings.ProductName + ".chm::editor.html\"")?.Dispose();
+				System.Diagnostics.Process.Start("hh.exe", "-800 \"" + Application.StartupPath + cultureExtension + "\\" + Properties.Strings.ProductName + ".chm::editor.html\"")?.Dispose();
 			}
 			finally
 			{

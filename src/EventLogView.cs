@@ -347,7 +347,7 @@ namespace RdClient
             this.lstEventLog.Columns[1].Width = this.lstEventLog.Width - this.lstEventLog.Columns[0].Width - 5;
         }
 
-        private void OnClick(object sender, EventArgs e)
+        private void contextMenuEventLogViewCopy_Click(object sender, EventArgs e)
         {
             // Copies the whole buffer, not just the filtered or selected rows, without the
             // entries UpdateView skips. Each line is timestamp, tab, message, CRLF.
@@ -364,13 +364,13 @@ namespace RdClient
 
         private void contextMenuEventLogViewHelp_Click(object sender, EventArgs e)
         {
-            string twoLetterLanguageName = String.Empty;
+            string cultureExtension = String.Empty;
 
             // Only a German UI uses the "\de" subfolder, e.g. StartupPath + "\de\" + ProductName +
             // ".chm". All other languages use the startup folder itself.
             if (CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "de")
             {
-                twoLetterLanguageName = @"\" + CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
+                cultureExtension = @"\" + CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
             }
 
             try
@@ -378,7 +378,7 @@ namespace RdClient
                 // The finally block resets the cursor even if Process.Start throws. The exception
                 // still reaches the caller.
                 Cursor.Current = Cursors.WaitCursor;
-                System.Diagnostics.Process.Start("hh.exe", "-800 \"" + Application.StartupPath + twoLetterLanguageName + @"\" + Strings.ProductName + ".chm::protocolpad.html\"")?.Dispose();
+                System.Diagnostics.Process.Start("hh.exe", "-800 \"" + Application.StartupPath + cultureExtension + @"\" + Strings.ProductName + ".chm::protocolpad.html\"")?.Dispose();
             }
             finally
             {
@@ -482,7 +482,7 @@ namespace RdClient
             this.contextMenuEventLogViewCopy.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.C)));
             this.contextMenuEventLogViewCopy.Size = new System.Drawing.Size(127, 22);
             this.contextMenuEventLogViewCopy.Text = "Copy";
-            this.contextMenuEventLogViewCopy.Click += new System.EventHandler(this.OnClick);
+            this.contextMenuEventLogViewCopy.Click += new System.EventHandler(this.contextMenuEventLogViewCopy_Click);
             // 
             // contextMenuEventLogViewHelp
             // 

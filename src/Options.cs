@@ -190,18 +190,18 @@ namespace RdClient
 
         private void btnHelp_Click(object sender, EventArgs e)
         {
-            string twoLetterLanguageName = String.Empty;
+            string cultureExtension = String.Empty;
 
             // Same help-file lookup as the event log panel, opening options.html.
             if (CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "de")
             {
-                twoLetterLanguageName = @"\" + CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
+                cultureExtension = @"\" + CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
             }
 
             try
             {
                 Cursor.Current = Cursors.WaitCursor;
-                Process.Start("hh.exe", "-800 \"" + Application.StartupPath + twoLetterLanguageName + @"\" + Strings.ProductName + ".chm::options.html\"")?.Dispose();
+                Process.Start("hh.exe", "-800 \"" + Application.StartupPath + cultureExtension + @"\" + Strings.ProductName + ".chm::options.html\"")?.Dispose();
             }
             finally
             {

@@ -70,7 +70,7 @@ namespace RdClient
             // 
             this.contextMenuPropertiesPadHelp.Name = "contextMenuPropertiesPadHelp";
             resources.ApplyResources(this.contextMenuPropertiesPadHelp, "contextMenuPropertiesPadHelp");
-            this.contextMenuPropertiesPadHelp.Click += new System.EventHandler(this.contextStripMenuPropertiesPadHelp_Click);
+            this.contextMenuPropertiesPadHelp.Click += new System.EventHandler(this.contextMenuPropertiesPadHelp_Click);
             // 
             // PropertiesPad
             // 

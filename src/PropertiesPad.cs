@@ -78,9 +78,9 @@ namespace RdClient
         /// The node is stored before the early return, so OnChangeLanguage can later redraw the
         /// same node.
         /// </summary>
-        private void OnPropertiesUpdate(object sender, PropertiesUpdateArgs suea)
+        private void OnPropertiesUpdate(object sender, PropertiesUpdateArgs e)
         {
-            this.node = suea.ServerNode;
+            this.node = e.ServerNode;
             if (this.listView.Items.Count == 0)
                 return;
 
@@ -202,48 +202,48 @@ namespace RdClient
 
             this.SuspendLayout();
 
-            string st = Strings.prpPadCaption;
+            string text = Strings.prpPadCaption;
             // A missing resource keeps the current text instead of blanking it.
-            if (st != null)
-                this.TabText = st;
+            if (text != null)
+                this.TabText = text;
 
-            st = Strings.prpPadColumn1;
-            if (st != null)
-                this.columnHeader1.Text = st;
-            st = Strings.prpPadColumn2;
-            if (st != null)
-                this.columnHeader2.Text = st;
-            st = Strings.contextMenuPropertiesPadHelp;
-            if (st != null)
-                this.contextMenuPropertiesPadHelp.Text = st;
+            text = Strings.prpPadColumn1;
+            if (text != null)
+                this.columnHeader1.Text = text;
+            text = Strings.prpPadColumn2;
+            if (text != null)
+                this.columnHeader2.Text = text;
+            text = Strings.contextMenuPropertiesPadHelp;
+            if (text != null)
+                this.contextMenuPropertiesPadHelp.Text = text;
 
             for (int i = 0; i < this.listView.Groups.Count; i++)
             {
-                st = rm.GetString("prpPadGroup" + (i + 1).ToString(CultureInfo.InvariantCulture), Setup.AppSettings.Culture);
-                if (st != null)
-                    this.listView.Groups[i].Header = st;
+                text = rm.GetString("prpPadGroup" + (i + 1).ToString(CultureInfo.InvariantCulture), Setup.AppSettings.Culture);
+                if (text != null)
+                    this.listView.Groups[i].Header = text;
             }
 
             for (int i = 0; i < this.listView.Items.Count; i++)
             {
                 // Names are indented by four spaces, and item i maps to prpPadItem(i+1), so "Name"
                 // is prpPadItem1.
-                st = rm.GetString("prpPadItem" + (i + 1).ToString(CultureInfo.InvariantCulture), Setup.AppSettings.Culture);
-                if (st != null)
-                    this.listView.Items[i].Text = "    " + st;
+                text = rm.GetString("prpPadItem" + (i + 1).ToString(CultureInfo.InvariantCulture), Setup.AppSettings.Culture);
+                if (text != null)
+                    this.listView.Items[i].Text = "    " + text;
             }
 
-            st = Strings.AutoHide;
-            if (st != null)
+            text = Strings.AutoHide;
+            if (text != null)
             {
                 // Only controls of exactly this type get the auto-hide tooltip; derived caption
                 // types are not matched.
-                foreach (Control c in this.DockHandler.Pane.Controls)
+                foreach (Control control in this.DockHandler.Pane.Controls)
                 {
-                    if (c.GetType() == typeof(CurrentDockPaneCaption))
+                    if (control.GetType() == typeof(CurrentDockPaneCaption))
                     {
-                        CurrentDockPaneCaption cdpc = (CurrentDockPaneCaption)c;
-                        cdpc.ButtonAutoHideToolTipText = st;
+                        CurrentDockPaneCaption caption = (CurrentDockPaneCaption)control;
+                        caption.ButtonAutoHideToolTipText = text;
                     }
                 }
             }
@@ -261,18 +261,18 @@ namespace RdClient
 			    this.Focus();
 	    }
 
-	    private void contextStripMenuPropertiesPadHelp_Click(object sender, EventArgs e)
+	    private void contextMenuPropertiesPadHelp_Click(object sender, EventArgs e)
 	    {
-            string file = string.Empty;
+            string cultureExtension = string.Empty;
             // Only German looks in a language subfolder, StartupPath\de\. Every other language
             // opens the help file in the startup folder.
             if (CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "de")
-                file = "\\" + CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
+                cultureExtension = "\\" + CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
             try
             {
                 // The finally block restores the cursor even when starting hh.exe throws.
                 Cursor.Current = Cursors.WaitCursor;
-                System.Diagnostics.Process.Start("hh.exe", "-800 \"" + System.Windows.Forms.Application.StartupPath + file + "\\" + Strings.ProductName + ".chm::propertiespad.html\"")?.Dispose();
+                System.Diagnostics.Process.Start("hh.exe", "-800 \"" + System.Windows.Forms.Application.StartupPath + cultureExtension + "\\" + Strings.ProductName + ".chm::propertiespad.html\"")?.Dispose();
             }
             finally { Cursor.Current = Cursors.Default; }
 	    }

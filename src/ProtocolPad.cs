@@ -77,21 +77,21 @@ namespace RdClient
             // pass.
             base.SuspendLayout();
             //set window name and captions
-            string var = Properties.Strings.logPadCaption;            
+            string text = Properties.Strings.logPadCaption;            
             // A null resource string leaves the current caption in place.
-            if (var != null) base.TabText = var;
-            var = Properties.Strings.logPadColumn1;
-            if (var != null) eventLogView.clmDateTime.Text = var;
-            var = Properties.Strings.logPadColumn2;
-            if (var != null) eventLogView.clmMessage.Text = var;
-            var = Properties.Strings.contextMenuProtocolPadCopy;
-            if (var != null) eventLogView.contextMenuEventLogViewCopy.Text = var;
-            var = Properties.Strings.contextMenuProtocolPadHelp;
-            if (var != null) eventLogView.contextMenuEventLogViewHelp.Text = var;
+            if (text != null) base.TabText = text;
+            text = Properties.Strings.logPadColumn1;
+            if (text != null) eventLogView.clmDateTime.Text = text;
+            text = Properties.Strings.logPadColumn2;
+            if (text != null) eventLogView.clmMessage.Text = text;
+            text = Properties.Strings.contextMenuProtocolPadCopy;
+            if (text != null) eventLogView.contextMenuEventLogViewCopy.Text = text;
+            text = Properties.Strings.contextMenuProtocolPadHelp;
+            if (text != null) eventLogView.contextMenuEventLogViewHelp.Text = text;
 
             // autohide
-            var = Properties.Strings.AutoHide;
-            if (var != null)
+            text = Properties.Strings.AutoHide;
+            if (text != null)
             {
                 foreach (Control control in DockHandler.Pane.Controls)
                 {
@@ -100,7 +100,7 @@ namespace RdClient
                     if (control.GetType() == typeof(CurrentDockPaneCaption))
                     {
                         CurrentDockPaneCaption autoHideCaption = (CurrentDockPaneCaption)control;
-                        autoHideCaption.ButtonAutoHideToolTipText = var;
+                        autoHideCaption.ButtonAutoHideToolTipText = text;
                     }
                 }
             }

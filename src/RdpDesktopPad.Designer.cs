@@ -22,7 +22,7 @@ namespace RdClient
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(RdpDesktopPad));
             this.imageList = new System.Windows.Forms.ImageList(this.components);
-            this.SizeChanged += new System.EventHandler(this.RdpDesktopBase_SizeChanged);
+            this.SizeChanged += new System.EventHandler(this.RdpDesktopPad_SizeChanged);
             this.SuspendLayout();
             // 
             // imageList

@@ -14,7 +14,7 @@ namespace RdClient
         /// This holds the last seen parent window state. SizeChanged compares against it to tell
         /// minimize and restore from a real resize.
         /// </summary>
-        private FormWindowState togglewinstate;
+        private FormWindowState parentWindowState;
 
         internal RdpDesktopPad(RdNode node)
             : base(node)
@@ -28,7 +28,7 @@ namespace RdClient
             // The state is taken when the pad gets a parent, so the first SizeChanged has a
             // baseline.
             if (this.ParentForm != null)
-                togglewinstate = this.ParentForm.WindowState;
+                parentWindowState = this.ParentForm.WindowState;
         }
 
 	    public void Connect()
@@ -110,7 +110,7 @@ namespace RdClient
         }
 
         // Reconnect Desktop on Resize
-        private void RdpDesktopBase_SizeChanged(object sender, EventArgs e)
+        private void RdpDesktopPad_SizeChanged(object sender, EventArgs e)
         {
             // Only a connected session is resized; other states ignore size changes.
             if (this.node.ConnectionState == ConnectionState.Connected)
@@ -147,15 +147,15 @@ namespace RdClient
 
                 // Entering or leaving the minimized state only records the new state and returns.
                 // Restoring from minimized therefore does not reconnect.
-                if (((this.ParentForm.WindowState == FormWindowState.Minimized) && (togglewinstate != FormWindowState.Minimized)) ||
-                    ((this.ParentForm.WindowState != FormWindowState.Minimized)  && (togglewinstate == FormWindowState.Minimized)))
+                if (((this.ParentForm.WindowState == FormWindowState.Minimized) && (parentWindowState != FormWindowState.Minimized)) ||
+                    ((this.ParentForm.WindowState != FormWindowState.Minimized)  && (parentWindowState == FormWindowState.Minimized)))
                 {
-                    togglewinstate = this.ParentForm.WindowState;
+                    parentWindowState = this.ParentForm.WindowState;
                     return; // minimized, maximized or restored without reconnect
                 }
 
                 // No reconnect happens while the parent is minimized.
-                if(togglewinstate != FormWindowState.Minimized)
+                if(parentWindowState != FormWindowState.Minimized)
                     this.rdpclient.Reconnect(w, h);
             }
         }

@@ -66,7 +66,7 @@ namespace Tests
         {
             // Under the test runner StartupPath holds no help file, so hh records the path it was
             // given; Mono drops its backslashes, so paths compare without separators.
-            var items = new[] { (typeof(MainForm), "menuHelpManual_Click", ""), (typeof(MainForm), "menuConnectionHelp_Click", "::/connectionpad.html"), (typeof(PropertiesPad), "contextStripMenuPropertiesPadHelp_Click", "::/propertiespad.html"), (typeof(EventLogView), "contextMenuEventLogViewHelp_Click", "::/protocolpad.html"), (typeof(Options), "btnHelp_Click", "::/options.html"), (typeof(Editor), "Help_Click", "::/editor.html") };
+            var items = new[] { (typeof(MainForm), "menuHelpManual_Click", ""), (typeof(MainForm), "menuConnectionHelp_Click", "::/connectionpad.html"), (typeof(PropertiesPad), "contextMenuPropertiesPadHelp_Click", "::/propertiespad.html"), (typeof(EventLogView), "contextMenuEventLogViewHelp_Click", "::/protocolpad.html"), (typeof(Options), "btnHelp_Click", "::/options.html"), (typeof(Editor), "Help_Click", "::/editor.html") };
             int count = 0;
             foreach (string language in new[] { "en-US", "de-DE" })
             {
