@@ -23,12 +23,11 @@ namespace RdClient
 			this.connectionPad = connectionPad;
 			if (connectionPad.SelectedNode != null)
 			{
-				EditMode editMode = mode;
-				if (editMode != EditMode.Edit)
+				if (mode != EditMode.Edit)
 				{
-					if (editMode != EditMode.Copy)
+					if (mode != EditMode.Copy)
 					{
-						if (editMode == EditMode.Add)
+						if (mode == EditMode.Add)
 						{
 							this.desktop = new RemoteDesktop(string.Empty, DefaultType.Unknown);
 							// A level-1 node is treated as a folder itself. A deeper node means a
@@ -75,14 +74,13 @@ namespace RdClient
 					this.GWDomain.Items.Add(domain.Name);
 				}
 			}
-			List<Folder> list = connectionPad.Folders();
-			string childname = string.Empty;
+			string folderName = string.Empty;
 			if (this.rdFolder != null)
 			{
-				childname = this.rdFolder.Text;
+				folderName = this.rdFolder.Text;
 			}
 			this.SelectFolderCombo.Items.Clear();
-			foreach (Folder folder in list)
+			foreach (Folder folder in connectionPad.Folders())
 			{
 				this.SelectFolderCombo.Items.Add(folder.Name);
 			}
@@ -92,9 +90,9 @@ namespace RdClient
 			this.CreateFolder.Checked = !this.SelectFolder.Checked;
 			if (this.SelectFolder.Enabled)
 			{
-				// childname is never null here. FindStringExact matches the whole name, and the
+				// folderName is never null here. FindStringExact matches the whole name, and the
 				// fallback below picks the first folder when nothing matches.
-				this.SelectFolderCombo.SelectedIndex = ((childname == null) ? 0 : this.SelectFolderCombo.FindStringExact(childname));
+				this.SelectFolderCombo.SelectedIndex = ((folderName == null) ? 0 : this.SelectFolderCombo.FindStringExact(folderName));
 				if (this.SelectFolderCombo.SelectedIndex == -1 && this.SelectFolderCombo.Items.Count > 0)
 				{
 					this.SelectFolderCombo.SelectedIndex = 0;
@@ -115,10 +113,7 @@ namespace RdClient
 					this.Text = Properties.Strings.EditDialogAdd;
 					break;
 				case EditMode.Edit:
-					this.Text = string.Format(CultureInfo.InvariantCulture, Properties.Strings.EditDialogEdit, new object[]
-					{
-					this.desktop.Name
-					});
+					this.Text = string.Format(CultureInfo.InvariantCulture, Properties.Strings.EditDialogEdit, this.desktop.Name);
 					break;
 			}
 			this.ConnectionName.Text = this.desktop.Name;
@@ -236,7 +231,7 @@ namespace RdClient
 			{
                 // Every entry is parsed again on save. Entries added by lookup use Display()
                 // without upper-casing.
-                macAddresses[i] = RdClient.Networking.MACAddress.Parse((string)this.MACAddresses.Items[i]);
+                macAddresses[i] = MACAddress.Parse((string)this.MACAddresses.Items[i]);
 			}
 			this.desktop.MACAddresses = macAddresses;
 			if (this.mode == EditMode.Edit)
@@ -496,10 +491,10 @@ namespace RdClient
 
 		private void MACAddress_KeyDown(object sender, KeyEventArgs e)
 		{
-			// 70 is Keys.F, so digits and A to F pass, while letters G to Z, keys above them and
-			// any Ctrl or Alt chord are dropped. Numeric keypad digits also have codes above 70
-			// and are dropped.
-			if ((int)e.KeyCode > 70 || e.Control || e.Alt)
+			// Digits and A to F pass, while letters G to Z, keys above them and any Ctrl or Alt
+			// chord are dropped. Numeric keypad digits also have codes above Keys.F and are
+			// dropped.
+			if (e.KeyCode > Keys.F || e.Control || e.Alt)
 			{
 				e.SuppressKeyPress = true;
 				if (this.MACAddressText.BeepOnError)
@@ -571,10 +566,7 @@ namespace RdClient
 				// list is left empty or partly filled.
 				if (!NetworkManager.Ping(this.HostName.Text))
 				{
-					MessageBox.Show(string.Format(Setup.AppSettings.Culture, Properties.Strings.GetMACPingTestFailed, new object[]
-					{
-					this.HostName.Text
-					}), Properties.Strings.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					MessageBox.Show(string.Format(Setup.AppSettings.Culture, Properties.Strings.GetMACPingTestFailed, this.HostName.Text), Properties.Strings.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 					System.Windows.Forms.Cursor.Current = Cursors.Default;
 				}
 				else
@@ -593,28 +585,25 @@ namespace RdClient
 							this.MACAddresses.Items.Add(macaddress.Display());
 						}
 					}
-					foreach (MACAddress macaddress2 in PhysicalAddressesWMI)
+					foreach (MACAddress macaddress in PhysicalAddressesWMI)
 					{
-						if (!this.MACAddresses.Items.Contains(macaddress2.Display()))
+						if (!this.MACAddresses.Items.Contains(macaddress.Display()))
 						{
-							this.MACAddresses.Items.Add(macaddress2.Display());
+							this.MACAddresses.Items.Add(macaddress.Display());
 						}
 					}
-					foreach (MACAddress macaddress3 in PhysicalAddressesNDIS)
+					foreach (MACAddress macaddress in PhysicalAddressesNDIS)
 					{
-						if (!this.MACAddresses.Items.Contains(macaddress3.Display()))
+						if (!this.MACAddresses.Items.Contains(macaddress.Display()))
 						{
-							this.MACAddresses.Items.Add(macaddress3.Display());
+							this.MACAddresses.Items.Add(macaddress.Display());
 						}
 					}
 				}
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(ex.Message, string.Format(Setup.AppSettings.Culture, Properties.Strings.txtHostname, new object[]
-				{
-				this.HostName.Text
-				}), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				MessageBox.Show(ex.Message, string.Format(Setup.AppSettings.Culture, Properties.Strings.txtHostname, this.HostName.Text), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			}
 			finally
 			{
@@ -643,7 +632,6 @@ namespace RdClient
 
 		private void UpdateButtons()
 		{
-			Button okDialog = this.btnOk;
 			bool enabled;
 			// OK stays disabled while the selected node is in any state other than Ready or
 			// Disconnected. This also applies in Add mode, because the test looks at the selected
@@ -671,7 +659,7 @@ namespace RdClient
 			{
 				enabled= false;
 			}
-			okDialog.Enabled = enabled;
+			this.btnOk.Enabled = enabled;
 		}
 
 		private string SelectedFolder
