@@ -127,8 +127,8 @@ namespace RdClient
 				int height = Convert.ToInt16(GetString(xmlBoundsNode, "Height"), CultureInfo.InvariantCulture);
 
 				XmlNode xmlMenuSettingsNode = xmlPrefNode.SelectSingleNode("MenuSettings");
-				bool toolStripVisible = Convert.ToBoolean(GetString(xmlMenuSettingsNode, "ShowMenuStrip"), CultureInfo.InvariantCulture);
-				bool navStripVisible = Convert.ToBoolean(GetString(xmlMenuSettingsNode, "ShowToolStrip"), CultureInfo.InvariantCulture);
+				bool menuStripVisible = Convert.ToBoolean(GetString(xmlMenuSettingsNode, "ShowMenuStrip"), CultureInfo.InvariantCulture);
+				bool toolStripVisible = Convert.ToBoolean(GetString(xmlMenuSettingsNode, "ShowToolStrip"), CultureInfo.InvariantCulture);
 				bool statusStripVisible = Convert.ToBoolean(GetString(xmlMenuSettingsNode, "ShowStatusStrip"), CultureInfo.InvariantCulture);
 				bool rightPadsVisible = Convert.ToBoolean(GetString(xmlMenuSettingsNode, "ShowProperties"), CultureInfo.InvariantCulture);
 
@@ -155,8 +155,8 @@ namespace RdClient
 				AppSettings.Left = left;
 				AppSettings.Width = width;
 				AppSettings.Height = height;
-				AppSettings.ShowMenuStrip = toolStripVisible;
-				AppSettings.ShowToolStrip = navStripVisible;
+				AppSettings.ShowMenuStrip = menuStripVisible;
+				AppSettings.ShowToolStrip = toolStripVisible;
 				AppSettings.ShowStatusStrip = statusStripVisible;
 				AppSettings.ShowRightPads = rightPadsVisible;
 
@@ -183,10 +183,10 @@ namespace RdClient
             folders.Clear();
 
             XmlNode xmlServerConfigNode = xmlRDCNode.SelectSingleNode("ServerSettings");
-            int NoFolders = Convert.ToInt32(GetString(xmlServerConfigNode, "Count"), CultureInfo.InvariantCulture);
+            int folderCount = Convert.ToInt32(GetString(xmlServerConfigNode, "Count"), CultureInfo.InvariantCulture);
             rootExpanded = Convert.ToBoolean(GetString(xmlServerConfigNode, "Expanded"), CultureInfo.InvariantCulture);
 
-            if (NoFolders > 0)
+            if (folderCount > 0)
             {
                 XmlNode xmlFoldersNode = xmlServerConfigNode.SelectSingleNode("Folders");
 
