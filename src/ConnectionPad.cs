@@ -68,15 +68,15 @@ namespace RdClient {
 
         internal void AddNode(RemoteDesktop desktop, string selectfolder) {
             var addnode = default(RdNode);
-            var root = default(RdNode);
+            var folderNode = default(RdNode);
             try {
                 addnode = new RdNode(desktop);
-                root = new RdNode(new Folder(selectfolder, true));
-                if(!rdView.RootNode.Nodes.ContainsKey(root.Name)) {
-                    rdView.RootNode.Nodes.Add(root);
-                    root.Expand();
+                folderNode = new RdNode(new Folder(selectfolder, true));
+                if(!rdView.RootNode.Nodes.ContainsKey(folderNode.Name)) {
+                    rdView.RootNode.Nodes.Add(folderNode);
+                    folderNode.Expand();
                 }
-                rdView.RootNode.Nodes[root.Text].Nodes.Add(addnode);
+                rdView.RootNode.Nodes[folderNode.Text].Nodes.Add(addnode);
                 addnode.Text = addnode.Desktop.Name;
                 // Clearing first makes the next assignment a real selection change even if this
                 // node was already selected.
@@ -88,21 +88,21 @@ namespace RdClient {
                 if(addnode?.TreeView == null) {
                     addnode?.Dispose();
                 }
-                if(root?.TreeView == null) {
-                    root?.Dispose();
+                if(folderNode?.TreeView == null) {
+                    folderNode?.Dispose();
                 }
             }
         }
 
         internal void EditNode(RdNode rdDesktop, RdNode rdFolder, string selectfolder) {
-            var newRoot = default(RdNode);
+            var folderNode = default(RdNode);
             try {
-                newRoot = new RdNode(new Folder(selectfolder, true));
+                folderNode = new RdNode(new Folder(selectfolder, true));
                 // Same folder: the desktop is added only if it is not already a child, so it is
                 // never listed twice.
                 if(rdFolder.Text == selectfolder) {
-                    if(!rdView.RootNode.Nodes[newRoot.Text].Nodes.Contains(rdDesktop)) {
-                        rdView.RootNode.Nodes[newRoot.Text].Nodes.Add(rdDesktop);
+                    if(!rdView.RootNode.Nodes[folderNode.Text].Nodes.Contains(rdDesktop)) {
+                        rdView.RootNode.Nodes[folderNode.Text].Nodes.Add(rdDesktop);
                     }
                 } else {
                     // Detach from the old folder first, and drop that folder if this was its last
@@ -113,12 +113,12 @@ namespace RdClient {
                             rdView.RootNode.Nodes.Remove(parent);
                         }
                     }
-                    if(!rdView.RootNode.Nodes.ContainsKey(newRoot.Name)) {
-                        rdView.RootNode.Nodes.Add(newRoot);
-                        newRoot.Expand();
+                    if(!rdView.RootNode.Nodes.ContainsKey(folderNode.Name)) {
+                        rdView.RootNode.Nodes.Add(folderNode);
+                        folderNode.Expand();
                     }
 
-                    rdView.RootNode.Nodes[newRoot.Text].Nodes.Add(rdDesktop);
+                    rdView.RootNode.Nodes[folderNode.Text].Nodes.Add(rdDesktop);
                 }
                 rdDesktop.Text = rdDesktop.Desktop.Name;
                 rdDesktop.ToolTipText = rdDesktop.Desktop.Description;
@@ -129,8 +129,8 @@ namespace RdClient {
 
                 Log.Info(string.Format(CultureInfo.InvariantCulture, Strings.logEditConnection + Environment.NewLine + rdDesktop.Desktop.Summary));
             } finally {
-                if(newRoot?.TreeView == null) {
-                    newRoot?.Dispose();
+                if(folderNode?.TreeView == null) {
+                    folderNode?.Dispose();
                 }
             }
         }
@@ -139,11 +139,11 @@ namespace RdClient {
             // Only desktops are removed; folders and the root are ignored.
             if(node.NodeType == NodeType.Desktop) {
                 // The parent is read before Remove, which detaches the node from it.
-                RdNode root = node.Parent;
+                RdNode folderNode = node.Parent;
                 node.Remove();
                 node.Dispose();
-                if(root.Nodes.Count == 0) {
-                    root.Remove();
+                if(folderNode.Nodes.Count == 0) {
+                    folderNode.Remove();
                 }
 
                 Log.Info(string.Format(CultureInfo.InvariantCulture, Strings.logRemoveConnection, node.Text));
@@ -229,7 +229,7 @@ namespace RdClient {
                 return;
             }
 
-            // Check if both nodes are "Root" (level "1")
+            // Check if both nodes are folders (level 1)
             if(dragnode.Level == 1) {
                 if(rdDestination.Level == 1) {
                     parentNode.Nodes.Remove(dragnode);
