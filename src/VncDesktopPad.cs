@@ -18,7 +18,7 @@ namespace RdClient {
 
         internal VncDesktopPad(RdNode node) {
             InitializeComponent();
-            this.Icon = this.Icon = Properties.Images.monitor_online16;
+            this.Icon = Properties.Images.monitor_online16;
             this.node = node;
             this.Text = node.Text;
             this.vncclient = new VncPanel();
@@ -45,8 +45,8 @@ namespace RdClient {
             domain = credential.Domain;
             // For example, domain "DOM" and user "admin" give "DOM\admin"; an empty domain gives
             // "admin".
-            string username = String.IsNullOrEmpty(domain) ? userName : domain + @"\" + userName;
-            this.vncclient.Connect(node.Desktop.Hostname, username, Talnevik.Password.Decrypt(credential.Password), this.node.Desktop.VNC.Host.Port);
+            string logonName = String.IsNullOrEmpty(domain) ? userName : domain + @"\" + userName;
+            this.vncclient.Connect(node.Desktop.Hostname, logonName, Talnevik.Password.Decrypt(credential.Password), this.node.Desktop.VNC.Host.Port);
         }
 
         public void SendCtrlAltDel() {
@@ -97,15 +97,15 @@ namespace RdClient {
         protected override void WndProc(ref System.Windows.Forms.Message m) {
             // Key code and current modifiers are combined into one Keys value, so a shortcut is
             // matched by a single equality test.
-            Keys lparam = (Keys)(int)(long)m.WParam | Control.ModifierKeys;
-            if (m.Msg == WM_KEYUP && lparam == Keys.Snapshot) {
+            Keys keys = (Keys)(int)(long)m.WParam | Control.ModifierKeys;
+            if (m.Msg == WM_KEYUP && keys == Keys.Snapshot) {
                 // the snapshot key will release the last fullscreen snapshot from the clipboard,
                 // so we need to grab the screen in the actual keyup event
                 TakeScreenshot();
             }
             // The match is exact: Ctrl+Alt+End with any extra modifier, such as Shift, is not
             // treated as the shortcut.
-            if (m.Msg == WM_KEYDOWN && lparam == (Keys.End | Keys.Control | Keys.Alt)) {
+            if (m.Msg == WM_KEYDOWN && keys == (Keys.End | Keys.Control | Keys.Alt)) {
                 // CTRL+ALT+END stands in for CTRL+ALT+DEL on the remote desktop
                 SendCtrlAltDel();
             }

@@ -47,7 +47,7 @@ namespace VncClient
 
         private void FlipAndWrite(byte[] b)
         {
-            Array.Reverse((Array)b);
+            Array.Reverse(b);
             base.Write(b);
         }
     }
