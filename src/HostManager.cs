@@ -16,17 +16,17 @@ namespace RdClient
     {
         private string vmName;
         private M.ManagementScope scope;
-        private M.ManagementObject vmGUID;
+        private M.ManagementObject virtualMachine;
         private M.ManagementObject virtualSystemService;
         private M.ManagementObjectCollection virtualSystemSettings;
-        private DesktopType HyperV;
+        private DesktopType hyperV;
         
         #region Constructors
 
-        internal HostManager(string vmName, DesktopType HyperV)
+        internal HostManager(string vmName, DesktopType hyperV)
         {
             this.vmName = vmName;
-            this.HyperV = HyperV;
+            this.hyperV = hyperV;
         }
 
         #endregion
@@ -45,9 +45,9 @@ namespace RdClient
                 virtualSystemService.Dispose();
             }
 
-            if (vmGUID != null)
+            if (virtualMachine != null)
             {
-                vmGUID.Dispose();
+                virtualMachine.Dispose();
             }
         }
 
@@ -60,15 +60,15 @@ namespace RdClient
         {
             if (scope == null)
             {
-                scope = GetManagementScope(HyperV.Host.Name, HyperV.Credential.GetCredential());
+                scope = GetManagementScope(hyperV.Host.Name, hyperV.Credential.GetCredential());
             }
-            if (vmGUID == null)
+            if (virtualMachine == null)
             {
-                vmGUID = GetVMGUID(vmName);
+                virtualMachine = GetVirtualMachine(vmName);
             }
-            if (vmGUID == null)
+            if (virtualMachine == null)
             {
-                if (Environment.MachineName.Equals(HyperV.Host.Name, StringComparison.OrdinalIgnoreCase))
+                if (Environment.MachineName.Equals(hyperV.Host.Name, StringComparison.OrdinalIgnoreCase))
                 {
                     throw new RdClientException(Strings.NotRunningAsAdministrator);
                 }
@@ -83,14 +83,14 @@ namespace RdClient
 
                 if (action == RequestedState.Stopping)
                 {
-                    M.ManagementObjectCollection vmShutdownComponents = vmGUID.GetRelated("Msvm_ShutdownComponent");
+                    M.ManagementObjectCollection vmShutdownComponents = virtualMachine.GetRelated("Msvm_ShutdownComponent");
 
-                    M.ManagementObjectCollection.ManagementObjectEnumerator manager = vmShutdownComponents.GetEnumerator();
-                    if (!manager.MoveNext())
+                    M.ManagementObjectCollection.ManagementObjectEnumerator enumerator = vmShutdownComponents.GetEnumerator();
+                    if (!enumerator.MoveNext())
                     {
                         throw new ArgumentException(Strings.InvalidState);
                     }
-                    M.ManagementObject vmShutdownComponent = (M.ManagementObject)manager.Current;
+                    M.ManagementObject vmShutdownComponent = (M.ManagementObject)enumerator.Current;
 
                     //// The ShutdownComponent hosted by the guest operating system accepts a request from a management client to shut down or restart the virtual
                     //// machine through the InitiateShutdown method of the Msvm_ShutdownComponent class. The parameters for the request
@@ -106,15 +106,15 @@ namespace RdClient
                 }
                 else
                 {
-                    M.ManagementBaseObject inParams = vmGUID.GetMethodParameters("RequestStateChange");
+                    M.ManagementBaseObject inParams = virtualMachine.GetMethodParameters("RequestStateChange");
                     inParams["RequestedState"] = (uint)action;
-                    M.ManagementBaseObject outParams = vmGUID.InvokeMethod("RequestStateChange", inParams, null);
+                    M.ManagementBaseObject outParams = virtualMachine.InvokeMethod("RequestStateChange", inParams, null);
                     EvaluateReturnCode(outParams);
                 }
             }
             catch (COMException)
             {
-                vmGUID = null;
+                virtualMachine = null;
                 scope = null;
                 throw;
             }
@@ -125,15 +125,15 @@ namespace RdClient
         {
             if (scope == null)
             {
-                scope = GetManagementScope(HyperV.Host.Name, HyperV.Credential.GetCredential());
+                scope = GetManagementScope(hyperV.Host.Name, hyperV.Credential.GetCredential());
             }
-            if (vmGUID == null)
+            if (virtualMachine == null)
             {
-                vmGUID = GetVMGUID(vmName);
+                virtualMachine = GetVirtualMachine(vmName);
             }
-            if (vmGUID == null)
+            if (virtualMachine == null)
             {
-                if (Environment.MachineName.Equals(HyperV.Host.Name, StringComparison.OrdinalIgnoreCase))
+                if (Environment.MachineName.Equals(hyperV.Host.Name, StringComparison.OrdinalIgnoreCase))
                 {
                     throw new RdClientException(Strings.NotRunningAsAdministrator);
                 }
@@ -151,7 +151,7 @@ namespace RdClient
 
                 if (action == RequestCheckpointOperation.ApplySnapshot)
                 {
-                    snapshot = GetFirstSnapshot(vmGUID);
+                    snapshot = GetFirstSnapshot(virtualMachine);
                     if (snapshot != null)
                     {
                         EnabledState vmEnabledState = GetEnabledState();
@@ -183,12 +183,12 @@ namespace RdClient
                 }
                 else if (action == RequestCheckpointOperation.CreateSnapshot)
                 {
-                    snapshot = GetFirstSnapshot(vmGUID);
+                    snapshot = GetFirstSnapshot(virtualMachine);
                     if (snapshot == null)
                     {
                         virtualSystemSnapshotService = GetServiceObject("Msvm_VirtualSystemSnapshotService");
                         M.ManagementBaseObject inputParameters = virtualSystemSnapshotService.GetMethodParameters("CreateSnapshot");
-                        inputParameters["AffectedSystem"] = vmGUID.Path.Path;
+                        inputParameters["AffectedSystem"] = virtualMachine.Path.Path;
                         // No settings of its own: the snapshot takes the host's defaults.
                         inputParameters["SnapshotSettings"] = string.Empty;
                         inputParameters["SnapshotType"] = (ushort)2;
@@ -202,10 +202,10 @@ namespace RdClient
                 }
                 else if (action == RequestCheckpointOperation.DeleteSnapshot)
                 {
-                    snapshot = GetFirstSnapshot(vmGUID);
+                    snapshot = GetFirstSnapshot(virtualMachine);
                     if (snapshot != null)
                     {
-                        M.ManagementObjectCollection snapshots = vmGUID.GetRelated("Msvm_VirtualSystemSettingData", "Msvm_MostCurrentSnapshotInBranch", null, null, "Dependent", "Antecedent", false, null);
+                        M.ManagementObjectCollection snapshots = virtualMachine.GetRelated("Msvm_VirtualSystemSettingData", "Msvm_MostCurrentSnapshotInBranch", null, null, "Dependent", "Antecedent", false, null);
                         foreach (M.ManagementObject cs in snapshots)
                         {
                             virtualSystemSnapshotService = GetServiceObject("Msvm_VirtualSystemSnapshotService");
@@ -228,7 +228,7 @@ namespace RdClient
             }
             catch (COMException)
             {
-                vmGUID = null;
+                virtualMachine = null;
                 scope = null;
                 throw;
             }
@@ -253,13 +253,13 @@ namespace RdClient
 
             if (scope == null)
             {
-                scope = GetManagementScope(HyperV.Host.Name, HyperV.Credential.GetCredential());
+                scope = GetManagementScope(hyperV.Host.Name, hyperV.Credential.GetCredential());
             }
 
-            if (vmGUID == null)
+            if (virtualMachine == null)
             {
-                vmGUID = GetVMGUID(vmName);
-                if (vmGUID == null)
+                virtualMachine = GetVirtualMachine(vmName);
+                if (virtualMachine == null)
                 {
                     return vmRunningState;
                 }
@@ -273,7 +273,7 @@ namespace RdClient
                 // Obtain in-parameters for the method
                 virtualSystemManagementService = GetServiceObject("Msvm_VirtualSystemManagementService");
                 M.ManagementBaseObject inParams = virtualSystemManagementService.GetMethodParameters("GetSummaryInformation");
-                string[] theVMs = new string[1] { vmGUID.Path.Path };
+                string[] theVMs = new string[1] { virtualMachine.Path.Path };
                 UInt32[] requestedInformation = new UInt32[1] { 100 };
                 inParams["SettingData"] = theVMs;
                 inParams["RequestedInformation"] = requestedInformation;
@@ -302,7 +302,7 @@ namespace RdClient
             catch (COMException)
             {
                 scope = null;
-                vmGUID = null;
+                virtualMachine = null;
             }
             finally
             {
@@ -326,8 +326,8 @@ namespace RdClient
 
             using (var mos = new M.ManagementObjectSearcher(virtualSystemManagementScope, query))
             {
-                M.ManagementObjectCollection DNpath = mos.Get();
-                foreach (M.ManagementObject virtualMachine in DNpath)
+                M.ManagementObjectCollection virtualMachines = mos.Get();
+                foreach (M.ManagementObject virtualMachine in virtualMachines)
                 {
                     vms.Add(virtualMachine["ElementName"].ToString());
                 }
@@ -337,11 +337,11 @@ namespace RdClient
         }
 
         // Returns the Msvm_ComputerSystem
-        internal M.ManagementObject VMGUID
+        internal M.ManagementObject VirtualMachine
         {
             get
             {
-                return vmGUID;
+                return virtualMachine;
             }
         }
 
@@ -389,9 +389,9 @@ namespace RdClient
         }
 
         // Locates the Msvm_ComputerSystem object
-        private M.ManagementObject GetVMGUID(string hostName)
+        private M.ManagementObject GetVirtualMachine(string vmName)
         {
-            string escapedName = (hostName ?? String.Empty).Replace("\\", "\\\\").Replace("'", "\\'");
+            string escapedName = (vmName ?? String.Empty).Replace("\\", "\\\\").Replace("'", "\\'");
             M.ObjectQuery query = new M.ObjectQuery(String.Format(CultureInfo.InvariantCulture, "SELECT * FROM Msvm_ComputerSystem WHERE ElementName = '{0}'", escapedName));
 
             M.ManagementObjectSearcher virtualMachineSearcher = null;
@@ -406,7 +406,7 @@ namespace RdClient
 
                 foreach (M.ManagementObject objVs in virtualMachines)
                 {
-                    vmGUID = objVs;
+                    virtualMachine = objVs;
                     break;
                 }
             }
@@ -430,7 +430,7 @@ namespace RdClient
                 }
             }
 
-            return vmGUID;
+            return virtualMachine;
         }
 
         private M.ManagementObject GetFirstSnapshot(M.ManagementObject virtualMachine)
@@ -480,8 +480,8 @@ namespace RdClient
                     job.Get();
                 }
 
-                ushort jobStateEx = (ushort)job["JobState"];
-                if (jobStateEx != JobState.Completed) // = "Completed with no error"
+                ushort jobState = (ushort)job["JobState"];
+                if (jobState != JobState.Completed) // = "Completed with no error"
                 {
                     var errorCode = (ushort)job["ErrorCode"];
                     var description = (string)job["ErrorDescription"];

@@ -62,17 +62,17 @@ namespace RdClient
             }
             // The VM's WMI object is cached on the host manager; its "Name" property becomes the
             // PCB token set below.
-            ManagementObject v = node.HostManager.VMGUID;
-            // GetEnabledState is called only to fill VMGUID, so the value is read again afterwards
-            // instead of using a return value.
-            if(v == null)
+            ManagementObject virtualMachine = node.HostManager.VirtualMachine;
+            // GetEnabledState is called only to fill VirtualMachine, so the value is read again
+            // afterwards instead of using a return value.
+            if(virtualMachine == null)
             {
                 //try to get virtual machine guid
                 node.HostManager.GetEnabledState();
                 
                 //check
-                v = node.HostManager.VMGUID;
-                if (v == null)
+                virtualMachine = node.HostManager.VirtualMachine;
+                if (virtualMachine == null)
                 {
                     // A missing VM on the local machine is reported as a rights problem, elsewhere
                     // as not found. Machine names are compared regardless of case.
@@ -89,7 +89,7 @@ namespace RdClient
             }
 
             //set token
-            rdpclient.AdvancedSettings9.PCB = v["Name"].ToString();
+            rdpclient.AdvancedSettings9.PCB = virtualMachine["Name"].ToString();
 
             //set smart sizing to false - 
             //we'll send a "Resize" event to the ActiveX control on the form "Resize" event            
