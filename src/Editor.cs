@@ -297,8 +297,7 @@ namespace RdClient
 			if (string.IsNullOrEmpty(this.HyperVHostname.Text))
 			{
 				MessageBox.Show(Properties.Strings.HyperVNotDefined, Properties.Strings.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				// Tab index 4 is tabHyperV, the fifth page added to tabControl.
-				this.tabControl.SelectedIndex = 4;
+				this.tabControl.SelectedTab = this.tabHyperV;
 				this.HyperVHostname.Focus();
 			}
 			else
