@@ -189,14 +189,14 @@ namespace RdClient
 
     #endregion
 
-    #region UpdateDiscReason
+    #region GetDiscReasonText
 
     /// <summary>
     /// Looks up the resource "txtDiscReason" plus the code in the current culture; for example,
     /// code 3 reads "txtDiscReason3". A code with no resource gives the unknown-reason text with
     /// the number filled in.
     /// </summary>
-    internal static string UpdateDiscReason(int discReasonCode)
+    internal static string GetDiscReasonText(int discReasonCode)
     {
       ResourceManager resourceStore = new ResourceManager(Strings.RdClientResources, typeof(MainForm).Assembly);
       string discReasonText = resourceStore.GetString("txtDiscReason" + discReasonCode, Setup.AppSettings.Culture);
@@ -350,7 +350,7 @@ namespace RdClient
         if (this.StatusUpdate != null)
         {
           // A code of -1 means no reason is known. Any other code is looked up as text.
-          string message = node.DiscReasonCode == -1 ? Strings.txtDisconnectReasonUnknown : UpdateDiscReason(node.DiscReasonCode);
+          string message = node.DiscReasonCode == -1 ? Strings.txtDisconnectReasonUnknown : GetDiscReasonText(node.DiscReasonCode);
           int discReasonCode = node.DiscReasonCode;
           // Reason codes 1 to 3 are reported as information; any other code is reported as an
           // error.

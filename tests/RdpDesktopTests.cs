@@ -73,7 +73,7 @@ namespace Tests
                 node.DesktopPad.Disconnect();
                 Assert.True(Pump(() => this.states.Contains(ConnectionState.Disconnected)));
                 Assert.Equal(1, node.DiscReasonCode);
-                Assert.Equal("Local disconnection.", MainForm.UpdateDiscReason(node.DiscReasonCode));
+                Assert.Equal("Local disconnection.", MainForm.GetDiscReasonText(node.DiscReasonCode));
                 Assert.True(((Form)node.DesktopPad).IsDisposed);
                 Assert.Empty(this.panel.Documents);
                 Assert.Equal(0, server.GetStream().Read(keys, 0, 6));
@@ -87,7 +87,7 @@ namespace Tests
             this.listener.AcceptTcpClient().Close();
             Assert.True(Pump(() => this.states.Contains(ConnectionState.Disconnected)));
             Assert.Contains(node.DiscReasonCode, new[] { 2, 3 });
-            Assert.StartsWith("Remote disconnection", MainForm.UpdateDiscReason(node.DiscReasonCode));
+            Assert.StartsWith("Remote disconnection", MainForm.GetDiscReasonText(node.DiscReasonCode));
         }
 
         [Fact]
@@ -99,7 +99,7 @@ namespace Tests
             Assert.True(Pump(() => this.states.Contains(ConnectionState.Disconnected)));
             Assert.Equal(new[] { ConnectionState.Connecting, ConnectionState.Disconnected }, this.states.ToArray());
             Assert.Equal(516, node.DiscReasonCode);
-            Assert.Equal("The connection could not be established.", MainForm.UpdateDiscReason(516));
+            Assert.Equal("The connection could not be established.", MainForm.GetDiscReasonText(516));
         }
 
         [Theory]

@@ -127,7 +127,7 @@ namespace Tests
                 node.DesktopPad.Disconnect();
                 Assert.True(VncServer.Pump(() => node.ConnectionState == ConnectionState.Disconnected));
                 Assert.True(pad.IsDisposed);
-                Assert.Equal(string.Format(Strings.DisconnectedMsg, "vnc", MainForm.UpdateDiscReason(1)), status.Text);
+                Assert.Equal(string.Format(Strings.DisconnectedMsg, "vnc", MainForm.GetDiscReasonText(1)), status.Text);
             }
         }
 
