@@ -89,7 +89,7 @@ namespace RdClient
             // All values are cleared first, so a null or non-desktop node shows an empty column
             // instead of the previous node's values.
             foreach(ListViewItem item in this.listView.Items)
-                item.SubItems[1].Text = Util.String.EmptyString;
+                item.SubItems[1].Text = String.Empty;
 
             if (this.node != null)
             {
@@ -121,12 +121,12 @@ namespace RdClient
                     // A width of zero leaves Resolution blank. Otherwise it reads width x height x
                     // depth, for example 1280, 1024 and 24 give "1280x1024x24".
                     if (node.DesktopWidth == 0)
-                        this.listView.Items[4].SubItems[1].Text = Util.String.EmptyString;
+                        this.listView.Items[4].SubItems[1].Text = String.Empty;
                     else
                         this.listView.Items[4].SubItems[1].Text = node.DesktopWidth.ToString(CultureInfo.InvariantCulture) + "x" + node.DesktopHeight.ToString(CultureInfo.InvariantCulture) + "x" + node.ColorDepth;
                     // Addresses are joined with a trailing comma that is cut only when at least
                     // one exists. "A,B," becomes "A,B", and an empty array leaves an empty string.
-                    string display = Util.String.EmptyString;
+                    string display = String.Empty;
                     foreach(MACAddress macaddress in node.Desktop.MACAddresses)
                     {
                         display += (macaddress.Display() + ",");
